@@ -1,0 +1,9 @@
+using System;
+using System.Net.Mime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class XMLNodeList : UnityScript.Lang.Array
+{
+}
