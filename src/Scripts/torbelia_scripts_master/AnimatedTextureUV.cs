@@ -25,6 +25,11 @@ public class AnimatedTextureUV : MonoBehaviour
 	public string oldSpriteSuffix;
 	public bool debug;
 
+	public float spriteLength
+	{
+		get { return totalNumberOfFrames / framesPerSecond; }
+	}
+
 	public AnimatedTextureUV ()
 	{
 		uvAnimationTileX = 24;

@@ -255,7 +255,7 @@ public class Utilities
 	public static GameObject CreateSpawnedObject(string tier1Tag, int tier1ID, string tier2Tag, int tier2ID, string tier3Tag, int tier3ID, string tier4Tag, int tier4ID, string tier5Tag, int tier5ID, Vector3 spawnWorldPoint)
 	{
 	
-	GameObject spawnedItem = (GameObject)GameObject.Instantiate(Resources.Load((XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "prefabname") as string), typeof(GameObject)), spawnWorldPoint, Quaternion.identity);
+	GameObject spawnedItem = (GameObject)GameObject.Instantiate(Resources.Load((XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "prefabname", 0) as string), typeof(GameObject)), spawnWorldPoint, Quaternion.identity);
 	if (spawnedObjects != null)
 	{
 		spawnedObjects.Push(spawnedItem);
@@ -269,7 +269,7 @@ public class Utilities
 	
 	public virtual GameObject CreateSpawnedObject(System.Collections.Hashtable xmlhashtable, string tier1Tag, int tier1ID, string tier2Tag, int tier2ID, string tier3Tag, int tier3ID, string tier4Tag, int tier4ID, string tier5Tag, int tier5ID, Vector3 spawnWorldPoint)
 	{
-	GameObject spawnedItem = (GameObject)GameObject.Instantiate(Resources.Load((XMLLoad.GetTier6Value(xmlhashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "prefabname") as string), typeof(GameObject)), spawnWorldPoint, Quaternion.identity);
+	GameObject spawnedItem = (GameObject)GameObject.Instantiate(Resources.Load((XMLLoad.GetTier6Value(xmlhashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "prefabname", 0) as string), typeof(GameObject)), spawnWorldPoint, Quaternion.identity);
 	return spawnedItem;
 	}
 	
@@ -293,9 +293,9 @@ public class Utilities
 	Vector2 returnVector = new Vector2();
 	Vector2 failedVector = new Vector2();
 	if(tier6Tag == "pos") {
-		coordinate1 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posx"));
+		coordinate1 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posx", 0));
 		Boo.Lang.Builtins.print("coordinate 1" + coordinate1);
-		coordinate2 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posy"));
+		coordinate2 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posy", 0));
         Boo.Lang.Builtins.print("coordinate 2" + coordinate2);  
 		returnVector = new Vector2(coordinate1, coordinate2);		
 		return returnVector;
@@ -312,13 +312,13 @@ public class Utilities
 	
 	
 	string color1 = null;
-		color1 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1") as string;
+		color1 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1", 0) as string;
 	
 	string color2 = null;
-		color2 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2") as string;
+		color2 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2", 0) as string;
 	
 	string primary = null;
-		primary = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary") as string;
+		primary = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary", 0) as string;
 	
 	
 	return new UnityScript.Lang.Array(new object[] {color1, color2, primary});
@@ -329,13 +329,13 @@ public class Utilities
 	
 	
 	string color1 = null;
-		color1 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1") as string;
+		color1 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1", 0) as string;
 	
 	string color2 = null;
-		color2 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2") as string;
+		color2 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2", 0) as string;
 	
 	string primary = null;
-		primary = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary") as string;
+		primary = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary", 0) as string;
 	
 	
 	return new UnityScript.Lang.Array(new object[] {color1, color2, primary});
@@ -345,7 +345,7 @@ public class Utilities
 	{
 	
 	Vector2 uvTile = default(Vector2);
-	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex")), float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley")));
+	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0)), float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0)));
 	
 	
 	return uvTile;
@@ -356,7 +356,7 @@ public class Utilities
 	{
 	
 	Vector2 uvTile = default(Vector2);
-	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex")), float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley")));
+	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0)), float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0)));
 	
 	
 	return uvTile;
@@ -366,7 +366,7 @@ public class Utilities
 	public virtual Color GetSwatchColor(System.Collections.Hashtable xmlHashtable, string swatchName)
 	{
 	int id = XMLLoad.GetTier4ID(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", swatchName);
-	Color newColor = new Color(float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "red") as string), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "green") as string), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "blue") as string));
+	Color newColor = new Color(float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "red", 0) as string), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "green", 0) as string), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "blue", 0) as string));
 	return newColor;
 	}
 	
