@@ -85,7 +85,8 @@ namespace Example
 			for (int i = 0; i < 3; i++) Sprite(interstitial, i, 4, 2, 1);
 			Obj("bowlBack", new Vector3(0, -1, 0), new Vector3(5, 1, 5), 1);
 			GameObject bowl = Obj("bowlFront", new Vector3(0, 1, 0), new Vector3(5, 1, 5), 12, typeof(IngredientManagement));
-			Sprite(bowl, 2, 4, 4, 1);
+			// Slower than the engine's frames, so that no sprite frame (nor the loop's end, which Stir waits for) is skipped.
+			Sprite(bowl, 2, 4, 4, 1).framesPerSecond = 8;
 			Obj("dialBottom", Vector3.zero, new Vector3(4, 1, 4), 1);
 			Obj("dialTop", new Vector3(0, 1, 0), new Vector3(4, 1, 4), 1, typeof(Dial));
 			Obj("timerBody", Vector3.zero, new Vector3(4, 1, 4), 1);
