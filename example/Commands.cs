@@ -18,8 +18,8 @@ namespace Example
 				case "frames": Host.Frames(int.Parse(w[1])); break;
 				case "click": Host.Click(F(w[1]), F(w[2])); break;
 				case "mouse":
-					// the object's name may hold spaces: the last four words are the phase and the position
-					string name = string.Join(" ", w.Skip(1).Take(w.Length - 5));
+					// the object's name may hold spaces: the last three words are the phase and the position
+					string name = string.Join(" ", w.Skip(1).Take(w.Length - 4));
 					string phase = w[w.Length - 3];
 					Host.Mouse(name, phase == "down" ? "OnMouseDown" : phase == "drag" ? "OnMouseDrag" : "OnMouseUp", F(w[w.Length - 2]), F(w[w.Length - 1]));
 					break;

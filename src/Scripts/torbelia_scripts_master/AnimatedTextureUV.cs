@@ -60,6 +60,7 @@ public class AnimatedTextureUV : MonoBehaviour
 			}
 			else
 			{
+				pausedIndex = 0;
 				if ( totalNumberOfFrames > 1 && ( stopAfterHowManyLoops < 0 || loopCount < stopAfterHowManyLoops ) )
 				{
 					animating = true;
