@@ -122,7 +122,7 @@ public class Doll : MonoBehaviour
 		frame = (frame + frameOffset) % totalFrames;
 		
 		// This means it's reached the start, so we should shift it off the list
-		if (frame <= frameSum[0] && largestFramePlayed > 0 && queuedActions.length > 1)
+		if (frame < frameSum[0] && largestFramePlayed > 0 && queuedActions.length > 1)
 		{
 			// Shift off an element of the queued action and set the action to it
 			// Write a flag that the action has changed
@@ -134,7 +134,7 @@ public class Doll : MonoBehaviour
 			// Loop through elements to find the first bucket that the frame falls in to
 			for (int i = 0; i < frameSum.Length; i++)
 			{
-				if (frame <= frameSum[i])
+				if (frame < frameSum[i])
 				{
 					frameID = XMLLoad.GetTier3ID("xml", 0, "char", 0, "cel", cycleCels[i]);
 					largestFramePlayed = i;

@@ -94,7 +94,7 @@ public class Utilities
 	public virtual int ScaleToWidth(float coordinate)
 	{
 	 
-	 float designWidth = 1080f;
+	 float designWidth = 1280f;
 	 int  scaledCoordinate = Mathf.FloorToInt((float)Screen.width / (float)designWidth * (float)coordinate);
 	return scaledCoordinate;
 	}
