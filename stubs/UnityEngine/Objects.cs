@@ -238,7 +238,6 @@ namespace UnityEngine
 		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
 		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
@@ -306,11 +305,6 @@ namespace UnityEngine
 		}
 
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this)) c.done = true;
-		}
 
 		public static void print(object message) { Debug.Log(message); }
 	}
