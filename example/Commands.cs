@@ -24,8 +24,9 @@ namespace Example
 					Host.Mouse(name, phase == "down" ? "OnMouseDown" : phase == "drag" ? "OnMouseDrag" : "OnMouseUp", F(w[w.Length - 2]), F(w[w.Length - 1]));
 					break;
 				case "send":
-					GameObject target = GameObject.Find(string.Join(" ", w.Skip(1).Take(w.Length - 2)));
-					if (target == null) Host.Print("no object named " + string.Join(" ", w.Skip(1).Take(w.Length - 2)));
+					string targetName = string.Join(" ", w.Skip(1).Take(w.Length - 2));
+					GameObject target = GameObject.Find(targetName);
+					if (target == null) Host.Print("no object named " + targetName);
 					else target.SendMessage(w[w.Length - 1]);
 					break;
 				case "screen": foreach (GUIControl c in GUI.lastPass) Console.WriteLine(c); break;

@@ -152,11 +152,17 @@ namespace UnityEngine
 		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
 		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
 
-		// The next rectangle down the current area: its width (or the option's), one line a line of text.
+		// The option's width, else the current area's.
+		static float Width(GUI.Frame f, GUILayoutOption[] options)
+		{
+			return options.Select(o => o.width).Where(w => w >= 0).DefaultIfEmpty(f.width).First();
+		}
+
+		// The next rectangle down the current area: its width, one line a line of text.
 		static Rect Next(string text, GUILayoutOption[] options)
 		{
 			GUI.Frame f = GUI.top;
-			float width = options.Select(o => o.width).Where(w => w >= 0).DefaultIfEmpty(f.width).First();
+			float width = Width(f, options);
 			float height = lineHeight * (text == null ? 1 : text.Split('\n').Length);
 			Rect r = new Rect(f.origin.x, f.origin.y + f.cursor, width, height);
 			f.cursor += height;
@@ -178,8 +184,7 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
 		{
 			GUI.Frame f = GUI.top;
-			float width = options.Select(o => o.width).Where(w => w >= 0).DefaultIfEmpty(f.width).First();
-			GUI.Push(new Rect(f.origin.x, f.origin.y + f.cursor, width, f.height - f.cursor), scrollPosition);
+			GUI.Push(new Rect(f.origin.x, f.origin.y + f.cursor, Width(f, options), f.height - f.cursor), scrollPosition);
 			return scrollPosition;
 		}
 

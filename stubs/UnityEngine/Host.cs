@@ -66,11 +66,7 @@ namespace UnityEngine
 		// Takes the object out of the scene: an asset that only Instantiate copies into it.
 		public static GameObject MakePrefab(GameObject go)
 		{
-			foreach (GameObject g in go.Hierarchy())
-			{
-				objects.Remove(g);
-				g.isPrefab = true;
-			}
+			foreach (GameObject g in go.Hierarchy()) objects.Remove(g);
 			return go;
 		}
 
@@ -123,12 +119,12 @@ namespace UnityEngine
 			Triggers();
 			Run(Behaviours(), "Update");
 			foreach (Coroutine c in coroutines.ToList())
-				if (!c.done && !c.endOfFrame && c.frame < frameCount && Alive(c) && (c.waitingFor == null ? now + 1e-6 >= c.resumeTime : c.waitingFor.done)) Step(c);
+				if (!c.done && !c.endOfFrame && c.frame < frameCount && Alive(c) && now + 1e-6 >= c.resumeTime) Step(c);
 			GUI.BeginPass();
 			Run(Behaviours(), "OnGUI");
 			GUI.EndPass();
 			foreach (Coroutine c in coroutines.ToList())
-				if (!c.done && c.endOfFrame && c.frame < frameCount + 1 && Alive(c)) Step(c);
+				if (!c.done && c.endOfFrame && Alive(c)) Step(c);
 			coroutines.RemoveAll(c => c.done || c.owner == null);
 			if (pendingLevel != null) DoLoad();
 		}
@@ -150,7 +146,6 @@ namespace UnityEngine
 		internal static void Step(Coroutine c)
 		{
 			c.endOfFrame = false;
-			c.waitingFor = null;
 			c.resumeTime = 0;
 			c.frame = frameCount;
 			try
@@ -166,7 +161,6 @@ namespace UnityEngine
 			object current = c.routine.Current;
 			if (current is WaitForSeconds) c.resumeTime = now + ((WaitForSeconds)current).seconds;
 			else if (current is WaitForEndOfFrame) c.endOfFrame = true;
-			else if (current is Coroutine) c.waitingFor = (Coroutine)current;
 		}
 
 		static void Triggers()

@@ -80,7 +80,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool keepOnLoad, isPrefab;
+		internal bool keepOnLoad;
 		bool activeSelf = true;
 		public string tag = "Untagged";
 		public int layer;
@@ -95,7 +95,8 @@ namespace UnityEngine
 			foreach (Type t in components) AddComponent(t);
 		}
 
-		GameObject(bool prefab) { isPrefab = prefab; }
+		// An empty copy of the source: its name, tag, layer and activity, no components yet.
+		GameObject(GameObject source) { name = source.name; tag = source.tag; layer = source.layer; activeSelf = source.activeSelf; }
 
 		public Transform transform { get { return (Transform)components[0]; } }
 
@@ -200,7 +201,7 @@ namespace UnityEngine
 		// Clones this object, its children and their components; map pairs each original with its clone.
 		internal GameObject CloneInto(Dictionary<Object, Object> map, Transform parent)
 		{
-			GameObject clone = new GameObject(false) { name = name, tag = tag, layer = layer, activeSelf = activeSelf };
+			GameObject clone = new GameObject(this);
 			Host.objects.Add(clone);
 			map[this] = clone;
 			foreach (Component c in components)
@@ -287,7 +288,6 @@ namespace UnityEngine
 		internal bool done, endOfFrame;
 		internal double resumeTime;
 		internal int frame;
-		internal Coroutine waitingFor;
 	}
 
 	public class MonoBehaviour : Behaviour
