@@ -165,10 +165,11 @@ namespace UnityEngine
 
 		static void Triggers()
 		{
+			List<Collider> triggers = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents(typeof(Collider))).Cast<Collider>().Where(c => c.isTrigger).ToList();
 			foreach (Rigidbody body in objects.Where(g => g.activeInHierarchy).Select(g => g.rigidbody).Where(r => r != null).ToList())
-				foreach (Collider trigger in objects.Where(g => g.activeInHierarchy && g != body.gameObject).SelectMany(g => g.GetComponents(typeof(Collider))).Cast<Collider>().Where(c => c.isTrigger).ToList())
+				foreach (Collider trigger in triggers)
 				{
-					if (body == null || trigger == null) continue;
+					if (body == null || trigger == null || trigger.gameObject == body.gameObject) continue;
 					Bounds own = body.collider != null ? body.collider.bounds : Geometry.Bounds(body.gameObject, null);
 					KeyValuePair<Rigidbody, Collider> pair = new KeyValuePair<Rigidbody, Collider>(body, trigger);
 					bool touching = own.Intersects(trigger.bounds);
