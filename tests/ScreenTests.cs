@@ -11,7 +11,7 @@ public class ScreenTests
 	const string Custard = "click 640 400", Plate = "mouse Plate down 640 360";
 
 	// Runs the commands and returns what the stand-in printed meanwhile.
-	static List<string> Run(params string[] lines)
+	internal static List<string> Run(params string[] lines)
 	{
 		int n = Host.log.Count;
 		foreach (string line in lines) Commands.Run(line);

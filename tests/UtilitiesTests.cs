@@ -17,13 +17,6 @@ public class UtilitiesTests
 	readonly Utilities u = new Utilities();
 	const string X = "xml", UI = "ui", Q = "quickselect", C = "category", I = "item";
 
-	static List<string> Run(params string[] lines)
-	{
-		int n = Host.log.Count;
-		foreach (string line in lines) Commands.Run(line);
-		return Host.log.Skip(n).ToList();
-	}
-
 	static void Gui(Action draw) { new GameObject("gui").AddComponent<GuiCaller>().draw = draw; Commands.Run("frames 1"); }
 
 	static void Click(string texture)
@@ -50,11 +43,11 @@ public class UtilitiesTests
 		Assert.True(bone.GetComponent<MeshCollider>().isTrigger && bone.GetComponent<MeshCollider>().sharedMesh == mesh);
 		Assert.Same(tex, bone.renderer.material.mainTexture);
 		Assert.Equal(new[] { "open" }, shown.animation.played);
-		List<string> log = Run("mouse burstBone up 640 360", "frames 4");
+		List<string> log = ScreenTests.Run("mouse burstBone up 640 360", "frames 4");
 		Assert.Contains("sound: ui_click on audioSource1_pf(Clone)", log);
 		Assert.Equal("close", shown.animation.played.Last());
 		Assert.True(shown != null);
-		Assert.Contains("level: recipeSelect", Run("frames 1")); // 0.5 s after the click
+		Assert.Contains("level: recipeSelect", ScreenTests.Run("frames 1")); // 0.5 s after the click
 		Assert.True(shown == null);
 	}
 
@@ -129,7 +122,7 @@ public class UtilitiesTests
 		Utilities.PlayLoopMusic(clip, "audioSource3_pf", 1);
 		AudioSource first = Source("audioSource3_pf(Clone)");
 		Utilities.PlayLoopMusic(new AudioClip { name = "song" }, "audioSource3_pf", 1);
-		Run("load splashScreen", "frames 1");
+		ScreenTests.Run("load splashScreen", "frames 1");
 		Assert.True(first == null && loop == null);
 		AudioSource music = Source("audioSource3_pf(Clone)");
 		Assert.True(music.isPlaying && music.clip.name == "song");
