@@ -115,7 +115,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
 
 		public virtual Bounds bounds { get { return Geometry.Bounds(gameObject, null); } }
 
@@ -139,8 +138,6 @@ namespace UnityEngine
 				far = Math.Min(far, Math.Max(t1, t2));
 				if (near > far) return false;
 			}
-			hitInfo.distance = near;
-			hitInfo.point = ray.origin + ray.direction * near;
 			return true;
 		}
 	}
@@ -274,7 +271,6 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y) { return pixels[Math.Min(Math.Max(y, 0), h - 1) * w + Math.Min(Math.Max(x, 0), w - 1)]; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
-		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, pixels.Length); }
 		public void Apply() { }
 
 		// Reads from the screen; this plain renderer draws nothing, so the screen is blank (black).

@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		public static float frameStep = 0.1f;
 		public static readonly List<string> log = new List<string>();
-		public static bool echo = true;
 
 		// Builds the named level's objects; set by the host program.
 		public static Action<string> sceneBuilder;
@@ -30,7 +29,7 @@ namespace UnityEngine
 		public static void Print(string line)
 		{
 			log.Add(line);
-			if (echo) Console.WriteLine(line);
+			Console.WriteLine(line);
 		}
 
 		// Empties the world: every object, coroutine, prefab, setting and the clock.
@@ -133,7 +132,7 @@ namespace UnityEngine
 
 		static List<MonoBehaviour> Behaviours()
 		{
-			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 		}
 
 		static void Run(List<MonoBehaviour> behaviours, string method)

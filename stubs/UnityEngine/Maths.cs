@@ -200,8 +200,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Mathf
@@ -227,11 +225,11 @@ namespace UnityEngine
 		public static float Range(float min, float max) { return min + (float)source.NextDouble() * (max - min); }
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum PrimitiveType { Cube, Plane }
+	public enum TextureFormat { RGB24 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, MiddleCenter }
 
 	public struct Touch
 	{
