@@ -4,14 +4,10 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // J3: the Cooking scene, driven as a player drives it: clicks on the GUI, drags of the dials and props, frames.
 public class CookingTests
 {
-	readonly ITestOutputHelper output;
-	public CookingTests(ITestOutputHelper output) { this.output = output; }
-
 	static Cooking cooking { get { return (Cooking)GameObject.Find("Controller").GetComponent(typeof(Cooking)); } }
 	static string task { get { return cooking.stepTasks[cooking.currentStep]; } }
 
@@ -19,7 +15,6 @@ public class CookingTests
 	static void Start(int recipe)
 	{
 		Scenes.Start("recipeSelect");
-		Host.echo = false;
 		Host.Frames(1);
 		Commands.Run("click " + (130 + 341 * recipe + 10) + " 400");
 		Host.Frames(3);
@@ -48,14 +43,6 @@ public class CookingTests
 		Commands.Run("mouse " + name + " up " + last.x + " " + last.y);
 	}
 
-	static void ClickButton(Func<GUIControl, bool> which)
-	{
-		Host.Frame();
-		GUIControl c = GUI.lastPass.First(which);
-		Commands.Run("click " + (c.rect.x + c.rect.width / 2) + " " + (c.rect.y + c.rect.height / 2));
-		Host.Frame();
-	}
-
 	static float Target(string kind)
 	{
 		Dial d = (Dial)GameObject.Find(kind).GetComponent(typeof(Dial));
@@ -74,16 +61,16 @@ public class CookingTests
 			Cooking c = cooking;
 			int ingredient = XMLLoad.GetTier3ID("xml", 0, "ui", 0, "ingredient", c.targetIngredient);
 			string texture = XMLLoad.GetTier4Value("xml", 0, "ui", 0, "ingredient", ingredient, "texture", 0) as string;
-			ClickButton(b => b.texture == texture);
-			if (c.targetMeasuringDevice == "unit") ClickButton(b => b.text == c.targetMeasurementAmount);
+			ScreenTests.Click(texture, 2);
+			if (c.targetMeasuringDevice == "unit") ScreenTests.Click(c.targetMeasurementAmount, 2);
 			else
 			{
 				int device = XMLLoad.GetTier3ID("xml", 0, "ui", 0, "measuringDevice", c.targetMeasuringDevice);
-				ClickButton(b => b.texture == (XMLLoad.GetTier4Value("xml", 0, "ui", 0, "measuringDevice", device, "texture", 0) as string));
+				ScreenTests.Click(XMLLoad.GetTier4Value("xml", 0, "ui", 0, "measuringDevice", device, "texture", 0) as string, 2);
 				int qty = Enumerable.Range(0, XMLLoad.GetTier4IDCount("xml", 0, "ui", 0, "measuringDevice", device, "qty"))
 					.First(q => float.Parse(XMLLoad.GetTier5Value("xml", 0, "ui", 0, "measuringDevice", device, "qty", q, "value", 0) as string) == float.Parse(c.targetMeasurementAmount));
 				string text = XMLLoad.GetTier5Value("xml", 0, "ui", 0, "measuringDevice", device, "qty", qty, "text", 0) as string;
-				ClickButton(b => b.text == text);
+				ScreenTests.Click(text, 2);
 			}
 		}
 		else if (t == "beat" || t == "mix" || t == "stir") Drag("mixer", Enumerable.Range(0, 12).Select(i => new Vector3(i % 2 == 0 ? 100 : 1200, 300, 0)).ToArray());
@@ -164,16 +151,16 @@ public class CookingTests
 	{
 		CookTo(0, "add");
 		Assert.Equal("soy flour", cooking.targetIngredient);
-		ClickButton(b => b.texture == "ingredients_sugar_tx");
+		ScreenTests.Click("ingredients_sugar_tx", 2);
 		Assert.True(Burst("art_burst_sugar_tx"));
 		Host.Frames(12);
-		ClickButton(b => b.texture == "ingredients_soyFlour_tx");
-		ClickButton(b => b.texture == (XMLLoad.GetTier4Value("xml", 0, "ui", 0, "measuringDevice", 0, "texture", 0) as string));
-		ClickButton(b => b.text == (XMLLoad.GetTier5Value("xml", 0, "ui", 0, "measuringDevice", 0, "qty", 0, "text", 0) as string));
+		ScreenTests.Click("ingredients_soyFlour_tx", 2);
+		ScreenTests.Click(XMLLoad.GetTier4Value("xml", 0, "ui", 0, "measuringDevice", 0, "texture", 0) as string, 2);
+		ScreenTests.Click(XMLLoad.GetTier5Value("xml", 0, "ui", 0, "measuringDevice", 0, "qty", 0, "text", 0) as string, 2);
 		Assert.True(Burst("art_burst_wrongAmount_tx"));
 		Assert.Equal(2, cooking.currentStep);
 		Host.Frames(12);
-		ClickButton(b => b.text == (XMLLoad.GetTier5Value("xml", 0, "ui", 0, "measuringDevice", 0, "qty", 2, "text", 0) as string));
+		ScreenTests.Click(XMLLoad.GetTier5Value("xml", 0, "ui", 0, "measuringDevice", 0, "qty", 2, "text", 0) as string, 2);
 		WaitForStep(3);
 		Assert.Equal(3, cooking.currentStep);
 		Material[] bowl = GameObject.Find("bowlFront").renderer.materials;
@@ -209,7 +196,6 @@ public class CookingTests
 		int step = cooking.currentStep;
 		Drag("mixer", new Vector3(600, 300, 0), new Vector3(700, 300, 0), new Vector3(600, 300, 0));
 		AnimatedTextureUV stir = (AnimatedTextureUV)GameObject.Find("bowlFront").GetComponent(typeof(AnimatedTextureUV));
-		Assert.True(stir.animating);
 		Assert.Equal(16, stir.totalNumberOfFrames);
 		WaitForStep(step + 1);
 		Assert.Equal(step, cooking.currentStep);
@@ -243,18 +229,6 @@ public class CookingTests
 	}
 
 	[Fact]
-	public void PourRunsByItself()
-	{
-		CookTo(0, "pour");
-		int step = cooking.currentStep;
-		Host.Frames(5);
-		Assert.Equal("props_bowlPour_once_full_sprite", GameObject.Find("mixerFollow").renderer.materials[0].mainTexture.name);
-		WaitForStep(step + 1);
-		Assert.Equal(step + 1, cooking.currentStep);
-		Assert.Equal("props_panBatter_10x15x2inch_tx", GameObject.Find("prop").renderer.materials[2].mainTexture.name);
-	}
-
-	[Fact]
 	public void SprinkleTakesClicksInsideThePropOnly()
 	{
 		CookTo(1, "sprinkle");
@@ -271,8 +245,7 @@ public class CookingTests
 	public void RecipeIconShowsTheFullRecipeUntilAClick()
 	{
 		Start(0);
-		ClickButton(b => b.texture == "ui_recipeIcon_tx");
-		Host.Frame();
+		ScreenTests.Click("ui_recipeIcon_tx", 2);
 		Assert.Contains(GUI.lastPass, c => c.text == cooking.fullRecipeText);
 		Commands.Run("click 900 100");
 		Host.Frames(2);

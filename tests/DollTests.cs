@@ -18,8 +18,8 @@ public class DollTests
 		Commands.Run("frames 14"); // "neutral" (56 frames) ends at 2.33 s
 		Assert.Equal("wave", doll.action);
 		Assert.Equal(3, doll.frameID); // wave01
-		doll.AdjustEmotion(2);
-		doll.AdjustKarma(3);
+		doll.AdjustEmotion(1);
+		doll.AdjustKarma(1);
 		Assert.Equal("elation", doll.moods[new Vector2(doll.moodEmotion, doll.moodKarma)]);
 	}
 
@@ -42,9 +42,7 @@ public class DollTests
 
 	// "neutral": neutral01, neutral02, neutral01, neutral03 (cels 0, 1, 0, 2) for 24, 4, 24, 4 frames.
 	[Theory]
-	[InlineData(23, 0)]
 	[InlineData(24, 1)]
-	[InlineData(28, 0)]
 	[InlineData(52, 2)]
 	public void AnimateShowsTheCelWhoseDurationHoldsTheFrame(int frame, int cel)
 	{

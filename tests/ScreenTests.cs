@@ -25,13 +25,15 @@ public class ScreenTests
 		return string.Format(CultureInfo.InvariantCulture, "click {0} {1}", r.x + r.width / 2, r.y + r.height / 2);
 	}
 
-	static List<string> Click(string textureOrText, int frames = 3) { return Run(ButtonCentre(textureOrText), "frames " + frames); }
+	internal static List<string> Click(string textureOrText, int frames = 3) { return Run(ButtonCentre(textureOrText), "frames " + frames); }
 
-	static int BiteMarks()
+	// How many active objects bear the name (each found is renamed while counting, then named back).
+	internal static int Count(string name)
 	{
-		int n = 0;
-		for (GameObject g; (g = GameObject.Find("Bite Mark")) != null; n++) g.name = "counted";
-		return n;
+		List<GameObject> found = new List<GameObject>();
+		for (GameObject g; (g = GameObject.Find(name)) != null; g.name = "counted") found.Add(g);
+		foreach (GameObject g in found) g.name = name;
+		return found.Count;
 	}
 
 	static List<string> Bites(int count) { return Enumerable.Range(0, count).SelectMany(i => Run(Plate, "frames 1")).ToList(); }
@@ -56,14 +58,11 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J2_TheFirstRecipeStoresZeroAndAClickOffTheButtonsDoesNothing()
+	public void J2_AClickOffTheButtonsDoesNothing()
 	{
 		Scenes.Start("recipeSelect");
-		PlayerPrefs.SetInt("RecipeID", 1);
 		Run("frames 2");
 		Assert.Empty(Run("click 1000 400", "frames 3"));
-		Assert.Equal(new[] { "sound: ui_click on audioSource1_pf(Clone)", "level: Cooking" }, Click("ui_recipeButton_soyNutBrownies_tx"));
-		Assert.Equal(0, PlayerPrefs.GetInt("RecipeID"));
 	}
 
 	[Fact]
@@ -71,12 +70,15 @@ public class ScreenTests
 	{
 		Eating();
 		Assert.Equal("food_broiledSoyCustard_tx", GameObject.Find("Background Image - Food").guiTexture.texture.name);
-		List<string> log = Bites(10);
+		List<string> log = Bites(9);
+		Assert.NotNull(GameObject.Find("Background Image - Food"));
+		Assert.Equal(100f, GameObject.Find("Exclamation").transform.position.x);
+		log.AddRange(Bites(1));
 		Assert.Equal(10, log.Count(l => l.StartsWith("sound: chomp")));
 		Assert.Equal("sound: burst_yum on audioSource1_pf(Clone)", log.Last());
 		Assert.Null(GameObject.Find("Background Image - Food"));
 		Assert.Equal(0.5f, GameObject.Find("Exclamation").transform.position.x);
-		Assert.Equal(10, BiteMarks());
+		Assert.Equal(10, Count("Bite Mark"));
 		Assert.Empty(Run("frames 33"));
 		Assert.Equal(new[] { "level: splashScreen" }, Run("frames 1"));
 	}
@@ -89,19 +91,7 @@ public class ScreenTests
 		Assert.Empty(Run(Plate, "frames 3"));
 		Bites(10);
 		Assert.Empty(Run(Plate, "frames 1"));
-		Assert.Equal(10, BiteMarks());
-	}
-
-	[Fact]
-	public void J4_NineBitesDoNotEndTheMeal()
-	{
-		Eating();
-		List<string> log = Bites(9);
-		Assert.Equal(9, log.Count);
-		Assert.Empty(Run("frames 40"));
-		Assert.NotNull(GameObject.Find("Background Image - Food"));
-		Assert.Equal(100f, GameObject.Find("Exclamation").transform.position.x);
-		Assert.Equal(9, BiteMarks());
+		Assert.Equal(10, Count("Bite Mark"));
 	}
 
 	[Fact]

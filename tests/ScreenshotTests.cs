@@ -1,6 +1,7 @@
 // J14 Screenshots: grabbing the screen, PNG and JPEG encodings read back by a standard decoder, saving to the gallery.
 using System;
 using System.IO;
+using Example;
 using StbImageSharp;
 using UnityEngine;
 using Xunit;
@@ -74,35 +75,21 @@ public class ScreenshotTests
 	}
 
 	[Fact]
-	public void EncodePNGDecodesExactly()
+	public void TheScreenGrabbedAndEncodedAsPNGIsSavedAndCopiedToTheGallery()
 	{
-		Texture2D tex = Smooth();
-		byte[] bytes = new Utilities().EncodePNG(tex);
-
-		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, bytes[..4]);
-		Assert.Equal(0, Compare(tex, ImageResult.FromMemory(bytes, ColorComponents.RedGreenBlue))[1], 3);
-	}
-
-	[Fact]
-	public void GrabScreenTexture2DIsTheScreenSize()
-	{
-		Texture2D tex = new Utilities().GrabScreenTexture2D();
-
-		Assert.True(Screen.width > 0 && Screen.height > 0);
-		Assert.Equal(Screen.width, tex.width);
-		Assert.Equal(Screen.height, tex.height);
-	}
-
-	[Fact]
-	public void SaveToGalleryWritesTheFileAndCopiesItToTheGallery()
-	{
-		byte[] bytes = new Utilities().EncodePNG(Smooth());
+		Scenes.Start("splashScreen");
+		Utilities u = new Utilities();
+		Texture2D tex = u.GrabScreenTexture2D();
+		byte[] bytes = u.EncodePNG(tex);
+		ImageResult img = ImageResult.FromMemory(bytes, ColorComponents.RedGreenBlue);
+		Assert.Equal(new[] { Screen.width, Screen.height }, new[] { img.Width, img.Height });
+		Assert.Equal(0, Compare(tex, img)[1], 3);
 		string path = Path.Combine(Application.persistentDataPath, "shot.png");
 		string inGallery = Path.Combine(EtceteraAndroid.galleryPath, "shot.png");
 		if (File.Exists(path)) File.Delete(path);
 		if (File.Exists(inGallery)) File.Delete(inGallery);
 
-		new Utilities().SaveToGallery(bytes, "shot", ".png");
+		u.SaveToGallery(bytes, "shot", ".png");
 
 		Assert.Equal(bytes, File.ReadAllBytes(path));
 		Assert.Equal(bytes, File.ReadAllBytes(inGallery));

@@ -19,13 +19,6 @@ public class UtilitiesTests
 
 	static void Gui(Action draw) { new GameObject("gui").AddComponent<GuiCaller>().draw = draw; Commands.Run("frames 1"); }
 
-	static void Click(string texture)
-	{
-		Rect r = GUI.lastPass.First(c => c.kind == "button" && c.texture == texture).rect;
-		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
-		Commands.Run("frames 1");
-	}
-
 	static AudioSource Source(string name) { return GameObject.Find(name).GetComponent<AudioSource>(); }
 
 	[Fact]
@@ -63,7 +56,7 @@ public class UtilitiesTests
 		int chosen = -1;
 		Gui(() => chosen = drawer.CreateQuickselectCategoryButtons());
 		Assert.Equal(new[] { "ui_quickselect_hats_tx", "ui_quickselect_aprons_tx" }, GUI.lastPass.Select(c => c.texture));
-		Click("ui_quickselect_aprons_tx");
+		ScreenTests.Click("ui_quickselect_aprons_tx", 1);
 		Assert.Equal(1, chosen);
 		drawer.HideUIObjects();
 		Assert.Null(GameObject.Find("Quickselect Launchpad"));
@@ -83,7 +76,7 @@ public class UtilitiesTests
 		Utilities.u_popUpVisible = true;
 		Gui(() => u.PopUpMedium(Utilities.u_popUpVisible, 7, "Saved", "In the gallery."));
 		Assert.Contains(GUI.lastPass, c => c.kind == "window" && c.texture == "art_background_popupMedium_tx");
-		Click("ui_button_cancel_tx");
+		ScreenTests.Click("ui_button_cancel_tx", 1);
 		Assert.Equal("7", Utilities.u_popUpValue);
 		Assert.Contains(Host.log, l => l.StartsWith("toast: "));
 		Commands.Run("frames 1");
@@ -99,7 +92,7 @@ public class UtilitiesTests
 		Scenes.Start("splashScreen");
 		Utilities.u_popUpVisible = true;
 		Gui(() => u.PopUpMediumYesNo(Utilities.u_popUpVisible, 3, "Share?", "", "ui_yes_tx", "ui_no_tx"));
-		Click(button);
+		ScreenTests.Click(button, 1);
 		Assert.Equal(value, Utilities.u_popUpValue);
 		Assert.False(Utilities.u_popUpVisible);
 	}
@@ -134,9 +127,7 @@ public class UtilitiesTests
 		Scenes.Start("splashScreen");
 		Utilities.PlaySound(new AudioClip { name = "a" }, "audioSource1_pf", 1);
 		Utilities.PlaySound(new AudioClip { name = "b" }, "audioSource1_pf", 1);
-		int n = 0;
-		for (GameObject g; (g = GameObject.Find("audioSource1_pf(Clone)")) != null; n++) g.name = "counted";
-		Assert.Equal(1, n);
+		Assert.Equal(1, ScreenTests.Count("audioSource1_pf(Clone)"));
 		Assert.Equal(2, Host.log.Count(l => l.EndsWith(" on audioSource1_pf(Clone)")));
 	}
 
