@@ -27,13 +27,12 @@ public class ScreenTests
 
 	internal static List<string> Click(string textureOrText, int frames = 3) { return Run(ButtonCentre(textureOrText), "frames " + frames); }
 
-	// How many active objects bear the name (each found is renamed while counting, then named back).
+	// How many active objects bear the name (each found is renamed "counted": call it last).
 	internal static int Count(string name)
 	{
-		List<GameObject> found = new List<GameObject>();
-		for (GameObject g; (g = GameObject.Find(name)) != null; g.name = "counted") found.Add(g);
-		foreach (GameObject g in found) g.name = name;
-		return found.Count;
+		int n = 0;
+		for (GameObject g; (g = GameObject.Find(name)) != null; n++) g.name = "counted";
+		return n;
 	}
 
 	static List<string> Bites(int count) { return Enumerable.Range(0, count).SelectMany(i => Run(Plate, "frames 1")).ToList(); }
