@@ -113,6 +113,7 @@ public class DollTests
 		Scenes.Start("doll");
 		GameObject item = GameObject.Find("Item");
 		item.GetComponent<ObjectInput>().addHeightWhenClicked = 1;
+		item.rigidbody.useGravity = false; // no gravity to set it down: the release does
 		Commands.Run("frames 1");
 		float y = item.transform.position.y;
 		Commands.Run("mouse Item down 856 360");
@@ -126,5 +127,18 @@ public class DollTests
 		Commands.Run("mouse Item up 424 360");
 		Assert.Equal(y, item.transform.position.y);
 		Assert.NotNull(GameObject.Find("Item"));
+	}
+
+	[Fact]
+	public void TheFirstReleaseGivesBackTheGravityAndRotationThatStartTookAway()
+	{
+		Scenes.Start("doll");
+		Rigidbody body = GameObject.Find("Item").rigidbody;
+		Commands.Run("frames 1");
+		Assert.False(body.useGravity);
+		Commands.Run("mouse Item down 856 360");
+		Commands.Run("mouse Item up 856 360");
+		Assert.True(body.useGravity);
+		Assert.False(body.freezeRotation);
 	}
 }

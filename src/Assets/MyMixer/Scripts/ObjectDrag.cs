@@ -127,8 +127,10 @@ public class ObjectInput : MonoBehaviour {
 	public virtual void  OnMouseDown (){
 		canMove = true;
 		myTransform.Translate (Vector3.up * addHeightWhenClicked);
-		gravitySetting = myRigidbody.useGravity;
-		freezeRotationSetting = myRigidbody.freezeRotation;
+		if (myRigidbody.useGravity || myRigidbody.freezeRotation != freezeRotationOnDrag) { // not still held as Start left it: keep Start's settings
+			gravitySetting = myRigidbody.useGravity;
+			freezeRotationSetting = myRigidbody.freezeRotation;
+		}
 		myRigidbody.useGravity = false;
 		myRigidbody.freezeRotation = freezeRotationOnDrag;
 		yPos = myTransform.position.y;
