@@ -47,6 +47,8 @@ public class QuickselectScrollDrawer
 	public GameObject leftWing;
 	// The background of the quickselect Drawer canvas
 	public GameObject quickselectBGGO;
+	// The Gleam overtop the background plate of the UI
+	public GameObject gleamyTopLayerObject;
 
 	public virtual void InstantiateUIBGObjects ()
 	{
@@ -73,7 +75,7 @@ public class QuickselectScrollDrawer
 		uiQuickselectPlateBGObject.name = "Quickselect Launchpad";
 
 		//Initialize Gleam overtop white plate BG.
-		GameObject gleamyTopLayerObject = UnityEngine.Object.Instantiate(backgroundPlate, 
+		gleamyTopLayerObject = UnityEngine.Object.Instantiate(backgroundPlate, 
 		                                              bgWhiteScreenCenter, 
 		                                              Quaternion.identity) as GameObject;
 
@@ -95,6 +97,7 @@ public class QuickselectScrollDrawer
 	{
 		backgroundPlate.SetActive(false);
 		uiQuickselectPlateBGObject.SetActive(false);
+		gleamyTopLayerObject.SetActive(false);
 
 		// Try to hide last spawned object
 		try {
@@ -106,6 +109,7 @@ public class QuickselectScrollDrawer
 	{
 		backgroundPlate.SetActive(true);
 		uiQuickselectPlateBGObject.SetActive(true);
+		gleamyTopLayerObject.SetActive(true);
 
 		try {
 			lastSpawnedObject.SetActive( true );
