@@ -199,7 +199,8 @@ public class Utilities_backup
         public static  void DestroyLastSpawnedObject(GameObject lastSpawnedObject, Vector3 spawnWorldPoint) {
             if(lastSpawnedObject != null)
             {
-                spawnedObjects.Remove(lastSpawnedObject);//remove last object from array
+                if (spawnedObjects != null)
+                    spawnedObjects.Remove(lastSpawnedObject);//remove last object from array
                 UnityEngine.Object.Destroy(lastSpawnedObject);// remove object from game
             }
         }
@@ -216,10 +217,10 @@ public class Utilities_backup
             
             if(tier6Tag == "pos")
             {
-                tempx = float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"posx",0) as string);
+                tempx = float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"posx",0) as string, System.Globalization.CultureInfo.InvariantCulture);
                 Boo.Lang.Builtins.print ("coordinate 1" + tempx);
                 
-                tempy = float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"posy",0) as string);
+                tempy = float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"posy",0) as string, System.Globalization.CultureInfo.InvariantCulture);
                 Boo.Lang.Builtins.print("coordinate 2" + tempy);
                 
                 vPosition = new Vector2(tempx, tempy);
@@ -265,8 +266,8 @@ public class Utilities_backup
         
             var vUVTile = new Vector2();
             vUVTile = new Vector2(      
-                                    float.Parse(XMLLoad.GetTier6Value(tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtilex",0) as string),        
-                                    float.Parse(XMLLoad.GetTier6Value(tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtiley",0) as string)
+                                    float.Parse(XMLLoad.GetTier6Value(tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtilex",0) as string, System.Globalization.CultureInfo.InvariantCulture),        
+                                    float.Parse(XMLLoad.GetTier6Value(tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtiley",0) as string, System.Globalization.CultureInfo.InvariantCulture)
                                 );
             
             return vUVTile;
@@ -276,8 +277,8 @@ public class Utilities_backup
 
             var vUVTile = new Vector2();
             vUVTile = new Vector2(      
-                                    float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtilex",0) as string),        
-                                    float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtiley",0) as string)
+                                    float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtilex",0) as string, System.Globalization.CultureInfo.InvariantCulture),        
+                                    float.Parse(XMLLoad.GetTier6Value(xmlHashtable,tier1Tag,tier1ID,tier2Tag,tier2ID,tier3Tag,tier3ID,tier4Tag,tier4ID,tier5Tag,tier5ID,"uvtiley",0) as string, System.Globalization.CultureInfo.InvariantCulture)
                                 );
             
             return vUVTile;
@@ -287,9 +288,9 @@ public class Utilities_backup
             int tempSwatchCounter = XMLLoad.GetTier4ID(xmlHashtable, "xml",0,"ui",0,"colorpicker",0,"swatch",(System.Object)swatchName);
             
             Color tempSwatchColor = new Color( 
-                            float.Parse(XMLLoad.GetTier5Value(xmlHashtable,"xml",0,"ui",0,"colorpicker",0,"swatch",tempSwatchCounter,"red",0) as string),
-                            float.Parse(XMLLoad.GetTier5Value(xmlHashtable,"xml",0,"ui",0,"colorpicker",0,"swatch",tempSwatchCounter,"green",0) as string),
-                            float.Parse(XMLLoad.GetTier5Value(xmlHashtable,"xml",0,"ui",0,"colorpicker",0,"swatch",tempSwatchCounter,"blue",0) as string)
+                            float.Parse(XMLLoad.GetTier5Value(xmlHashtable,"xml",0,"ui",0,"colorpicker",0,"swatch",tempSwatchCounter,"red",0) as string, System.Globalization.CultureInfo.InvariantCulture),
+                            float.Parse(XMLLoad.GetTier5Value(xmlHashtable,"xml",0,"ui",0,"colorpicker",0,"swatch",tempSwatchCounter,"green",0) as string, System.Globalization.CultureInfo.InvariantCulture),
+                            float.Parse(XMLLoad.GetTier5Value(xmlHashtable,"xml",0,"ui",0,"colorpicker",0,"swatch",tempSwatchCounter,"blue",0) as string, System.Globalization.CultureInfo.InvariantCulture)
                             );
 			
             return tempSwatchColor;

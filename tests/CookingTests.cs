@@ -174,7 +174,8 @@ public class CookingTests
 	[Fact]
 	public void GoopColourIsTheMeanOfTheFluidsAdded()
 	{
-		CookTo(1, "mix");
+		CookTo(1, "eggYolk");
+		ScreenTests.OnACommaLocale(() => { while (task != "mix") DoStep(); });
 		Color sum = new Color(0, 0, 0, 0);
 		foreach (string name in new[] { "eggYolk", "soy milk", "vanilla" })
 		{

@@ -25,6 +25,14 @@ public class ScreenTests
 		return string.Format(CultureInfo.InvariantCulture, "click {0} {1}", r.x + r.width / 2, r.y + r.height / 2);
 	}
 
+	// Runs the steps where the decimal separator is a comma, as on a German phone.
+	internal static void OnACommaLocale(System.Action steps)
+	{
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { steps(); } finally { CultureInfo.CurrentCulture = was; }
+	}
+
 	internal static List<string> Click(string textureOrText, int frames = 3) { return Run(ButtonCentre(textureOrText), "frames " + frames); }
 
 	// How many active objects bear the name (each found is renamed "counted": call it last).

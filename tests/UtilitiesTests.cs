@@ -60,8 +60,10 @@ public class UtilitiesTests
 		Assert.Equal(1, chosen);
 		drawer.HideUIObjects();
 		Assert.Null(GameObject.Find("Quickselect Launchpad"));
+		Assert.Null(GameObject.Find("Quickselect Launchpad Gleam"));
 		drawer.ShowUIObjects();
 		Assert.NotNull(GameObject.Find("Quickselect Launchpad"));
+		Assert.NotNull(GameObject.Find("Quickselect Launchpad Gleam"));
 		GUITexture bg = new GameObject("bg", typeof(GUITexture)) { tag = "ui_quickselect_background_gt" }.guiTexture;
 		drawer.quickselectBGGOPI = new Rect(0, 0, 300, 720);
 		drawer.CreateQuickselectBG(Color.white);
@@ -181,11 +183,18 @@ public class UtilitiesTests
 		Scenes.Start("doll");
 		System.Collections.Hashtable xml = XMLLoad.ReadXMLIntoHashTable("uiInit");
 		Assert.Equal("blue white color2", string.Join(" ", Utilities.GetItemColor(X, 0, UI, 0, Q, 0, C, 0, I, 1).Cast<object>()));
-		Assert.Equal(new Vector2(0.25f, 0), Utilities.GetItemUVTile(X, 0, UI, 0, Q, 0, C, 0, I, 1));
-		Assert.Equal(new Vector2(0, 0.5f), u.GetItemUVTile(xml, X, 0, UI, 0, Q, 0, C, 1, I, 0));
-		Assert.Equal(new Vector2(0.5f, 2.2f), u.GetCategoryPosition(xml, X, 0, UI, 0, Q, 0, C, 0, I, 1, "pos", 0));
-		Assert.Equal(new Color(1, 0.6f, 0.8f), u.GetSwatchColor(xml, "pink"));
+		ScreenTests.OnACommaLocale(() =>
+		{
+			Assert.Equal(new Vector2(0.25f, 0), Utilities.GetItemUVTile(X, 0, UI, 0, Q, 0, C, 0, I, 1));
+			Assert.Equal(new Vector2(0, 0.5f), u.GetItemUVTile(xml, X, 0, UI, 0, Q, 0, C, 1, I, 0));
+			Assert.Equal(new Vector2(0.5f, 2.2f), u.GetCategoryPosition(xml, X, 0, UI, 0, Q, 0, C, 0, I, 1, "pos", 0));
+			Assert.Equal(new Vector2(0.5f, 2.2f), new Utilities_backup().GetCategoryPosition(xml, X, 0, UI, 0, Q, 0, C, 0, I, 1, "pos", 0));
+			Assert.Equal(new Color(1, 0.6f, 0.8f), u.GetSwatchColor(xml, "pink"));
+		});
 		Host.RegisterPrefab("item_hat01_pf", new GameObject("item_hat01_pf"));
+		GameObject older = new Utilities_backup().CreateSpawnedObject(xml, X, 0, UI, 0, Q, 0, C, 0, I, 0, Vector3.zero);
+		Utilities_backup.DestroyLastSpawnedObject(older, Vector3.zero); // before any static spawn made the older copy's list
+		Assert.True(older == null);
 		GameObject hat = Utilities.CreateSpawnedObject(X, 0, UI, 0, Q, 0, C, 0, I, 0, new Vector3(1, 2, 3));
 		Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("item_hat01_pf(Clone)").transform.position);
 		Assert.Contains(Utilities.spawnedObjects.Cast<object>(), o => ReferenceEquals(o, hat));

@@ -309,8 +309,8 @@ public class Cooking : MonoBehaviour
 			dialScript = (Dial)dial.GetComponent(typeof(Dial));
 			
 			string[]	values = stepTasks[currentStep].Split("_"[0]);
-			if (values.Length == 2) dialScript.SetTargetValue(360-(4.5f*float.Parse(values[1] as string)));
-			else if (values.Length == 3) dialScript.SetTargetRange(360-(4.5f*float.Parse(values[1] as string)), 360-(4.5f*float.Parse(values[2] as string)));
+			if (values.Length == 2) dialScript.SetTargetValue(360-(4.5f*float.Parse(values[1] as string, System.Globalization.CultureInfo.InvariantCulture)));
+			else if (values.Length == 3) dialScript.SetTargetRange(360-(4.5f*float.Parse(values[1] as string, System.Globalization.CultureInfo.InvariantCulture)), 360-(4.5f*float.Parse(values[2] as string, System.Globalization.CultureInfo.InvariantCulture)));
 			else Debug.Log("Danger, Danger Will Robinson!");
 			
 			dialScript.screenPointPosition = Camera.main.WorldToScreenPoint(dial.transform.position);
@@ -600,7 +600,7 @@ public class Cooking : MonoBehaviour
 				pouringInto.renderer.materials[2].SetColor("_Emission", (GameObject.Find("bowlFront").GetComponent(typeof(IngredientManagement)) as IngredientManagement).GetGoopColor());
 				mixerFollow.renderer.materials[1].SetColor("_Emission", (GameObject.Find("bowlFront").GetComponent(typeof(IngredientManagement)) as IngredientManagement).GetGoopColor());
 				}
-			else mixerFollow.renderer.materials[1].SetColor("_Emission", Color.grey*new Color (float.Parse(XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", (XMLLoad.GetTier3ID("xml", 0, "ui", 0, "ingredient", "eggYolk")), "color", 0, "red", 0) as string), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", (XMLLoad.GetTier3ID("xml", 0, "ui", 0, "ingredient", "eggYolk")), "color", 0, "green", 0) as string), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", (XMLLoad.GetTier3ID("xml", 0, "ui", 0, "ingredient", "eggYolk")), "color", 0, "blue", 0) as string)));
+			else mixerFollow.renderer.materials[1].SetColor("_Emission", Color.grey*new Color (float.Parse(XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", (XMLLoad.GetTier3ID("xml", 0, "ui", 0, "ingredient", "eggYolk")), "color", 0, "red", 0) as string, System.Globalization.CultureInfo.InvariantCulture), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", (XMLLoad.GetTier3ID("xml", 0, "ui", 0, "ingredient", "eggYolk")), "color", 0, "green", 0) as string, System.Globalization.CultureInfo.InvariantCulture), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", (XMLLoad.GetTier3ID("xml", 0, "ui", 0, "ingredient", "eggYolk")), "color", 0, "blue", 0) as string, System.Globalization.CultureInfo.InvariantCulture)));
 			
 			mixerFollow.renderer.materials[0].SetTexture("_MainTex", (Texture)Resources.Load("props_bowlPour_once_full_sprite"));
 			mixerFollow.renderer.materials[1].SetTexture("_MainTex", (Texture)Resources.Load("style0001_front_goopPourBowl_easein_color1_sprite.0000"));
@@ -774,7 +774,7 @@ public class Cooking : MonoBehaviour
 				}
 			}
 		else {
-			Color ingredientColor = new Color (float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", ingredientID, "color", 0, "red", 0) as string), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", ingredientID, "color", 0, "green", 0) as string), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", ingredientID, "color", 0, "blue", 0) as string));
+			Color ingredientColor = new Color (float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", ingredientID, "color", 0, "red", 0) as string, System.Globalization.CultureInfo.InvariantCulture), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", ingredientID, "color", 0, "green", 0) as string, System.Globalization.CultureInfo.InvariantCulture), float.Parse (XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "ingredient", ingredientID, "color", 0, "blue", 0) as string, System.Globalization.CultureInfo.InvariantCulture));
 			
 			if (measuringDevice.Equals("cup")) {
 				if (ingredientType.Equals("fluid")) {
@@ -1047,14 +1047,14 @@ public class Cooking : MonoBehaviour
 								if (GUI.Button (new Rect (measuringDeviceOrigin.x, measuringDeviceOrigin.y, measuringDeviceSize, thingWidth), XMLLoad.GetTier5Value ("xml", 0, "ui", 0, "measuringDevice", selectedMeasuringDeviceNum, "qty", i, "text", 0) as string)) {
 									Utilities.PlaySound (uiClickAudio, "audioSource1_pf", audioVolume);
 
-									if (float.Parse (targetMeasurementAmount) == float.Parse (((string[])measurementQuantities [selectedMeasuringDeviceNum]) [i])
+									if (float.Parse (targetMeasurementAmount, System.Globalization.CultureInfo.InvariantCulture) == float.Parse (((string[])measurementQuantities [selectedMeasuringDeviceNum]) [i], System.Globalization.CultureInfo.InvariantCulture)
 									&& targetIngredientSelected && targetMeasuringDevice == XMLLoad.GetTier3Name ("xml", 0, "ui", 0, "measuringDevice", selectedMeasuringDeviceNum)) {
 											measuringDeviceSelected = false;
 											targetIngredientSelected = false;
 											StartCoroutine (NextStep ());
 											}
 
-										else StartCoroutine(FeedbackBurst(ingredientTextures.Length, targetIngredientSelected, selectedMeasuringDeviceNum, measuringDeviceSelected, float.Parse (((string[])measurementQuantities [selectedMeasuringDeviceNum]) [i])));
+										else StartCoroutine(FeedbackBurst(ingredientTextures.Length, targetIngredientSelected, selectedMeasuringDeviceNum, measuringDeviceSelected, float.Parse (((string[])measurementQuantities [selectedMeasuringDeviceNum]) [i], System.Globalization.CultureInfo.InvariantCulture)));
 										}
 									}
 							}

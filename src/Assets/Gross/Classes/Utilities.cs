@@ -293,9 +293,9 @@ public class Utilities
 	Vector2 returnVector = new Vector2();
 	Vector2 failedVector = new Vector2();
 	if(tier6Tag == "pos") {
-		coordinate1 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posx", 0));
+		coordinate1 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posx", 0), System.Globalization.CultureInfo.InvariantCulture);
 		Boo.Lang.Builtins.print("coordinate 1" + coordinate1);
-		coordinate2 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posy", 0));
+		coordinate2 = float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "posy", 0), System.Globalization.CultureInfo.InvariantCulture);
         Boo.Lang.Builtins.print("coordinate 2" + coordinate2);  
 		returnVector = new Vector2(coordinate1, coordinate2);		
 		return returnVector;
@@ -345,7 +345,7 @@ public class Utilities
 	{
 	
 	Vector2 uvTile = default(Vector2);
-	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0)), float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0)));
+	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0), System.Globalization.CultureInfo.InvariantCulture), float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0), System.Globalization.CultureInfo.InvariantCulture));
 	
 	
 	return uvTile;
@@ -356,7 +356,7 @@ public class Utilities
 	{
 	
 	Vector2 uvTile = default(Vector2);
-	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0)), float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0)));
+	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0), System.Globalization.CultureInfo.InvariantCulture), float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0), System.Globalization.CultureInfo.InvariantCulture));
 	
 	
 	return uvTile;
@@ -366,7 +366,7 @@ public class Utilities
 	public virtual Color GetSwatchColor(System.Collections.Hashtable xmlHashtable, string swatchName)
 	{
 	int id = XMLLoad.GetTier4ID(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", swatchName);
-	Color newColor = new Color(float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "red", 0) as string), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "green", 0) as string), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "blue", 0) as string));
+	Color newColor = new Color(float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "red", 0) as string, System.Globalization.CultureInfo.InvariantCulture), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "green", 0) as string, System.Globalization.CultureInfo.InvariantCulture), float.Parse(XMLLoad.GetTier5Value(xmlHashtable, "xml", 0, "ui", 0, "colorpicker", 0, "swatch", id, "blue", 0) as string, System.Globalization.CultureInfo.InvariantCulture));
 	return newColor;
 	}
 	

@@ -40,7 +40,7 @@ public class IngredientManagement : MonoBehaviour {
 	public virtual void AddIngredient( int ingredientID ){
 
 		string ingredientType = (XMLLoad.GetTier4Value("xml",0,"ui",0,"ingredient",ingredientID,"type",0) as string);
-		Color toColor = new Color(float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"red",0) as string),float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"green",0) as string),float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"blue",0) as string));
+		Color toColor = new Color(float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"red",0) as string, System.Globalization.CultureInfo.InvariantCulture),float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"green",0) as string, System.Globalization.CultureInfo.InvariantCulture),float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"blue",0) as string, System.Globalization.CultureInfo.InvariantCulture));
 
 
 
