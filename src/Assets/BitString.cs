@@ -1,7 +1,4 @@
 using System;
-using System.Net.Mime;
-using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class BitString

@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Net.Mime;
-using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class ByteArray

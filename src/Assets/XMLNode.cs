@@ -1,5 +1,4 @@
 using System;
-using System.Net.Mime;
 using UnityEngine;
 using Boo.Lang;
 using UnityScript.Lang;
@@ -24,7 +23,7 @@ public class XMLNode : Hash
 
     object GetObject(string path)
     {
-        var paths = path.Split(new []{">"[0]});
+        var paths = path.Split('>');
         var node = this;
         XMLNodeList nodeList = null;
         var expectingNodeList = false;
@@ -35,12 +34,11 @@ public class XMLNode : Hash
                 node = (XMLNode) item;
                 output = item;
                 expectingNodeList = false;
-                var output1 = node[paths[i]];
             }
             else {
                 output = node[paths[i]];
                 if (output is UnityScript.Lang.Array) {
-                    nodeList = (XMLNodeList) (output as UnityScript.Lang.Array);
+                    nodeList = (XMLNodeList) output;
                     expectingNodeList = true;
                 }
                 else {

@@ -1,6 +1,4 @@
 using System;
-using System.Net.Mime;
-using UnityEngine;
 using UnityScript.Lang;
 
 [Serializable]

@@ -127,7 +127,7 @@ public class AddMultiple : MonoBehaviour
 					for ( ; newMat < tempMats.Length; newMat++ )
 					{
 						tempMats[newMat] = GameObject.Find("bowlFront").renderer.materials[newMat + GameObject.Find("bowlFront").GetComponent<IngredientManagement>().baseChunkID - 1];
-						tempMats[newMat].mainTexture = UnityEngine.Resources.Load("style" + (newMat + GameObject.Find("bowlFront").GetComponent<IngredientManagement>().baseChunkID - 1).ToString().PadLeft(4,"0"[0]) + "_front_chunk" + newMat + "CookieSheet_still_color1_sprite.0000",typeof(Texture)) as Texture;
+						tempMats[newMat].mainTexture = UnityEngine.Resources.Load("style" + (newMat + GameObject.Find("bowlFront").GetComponent<IngredientManagement>().baseChunkID - 1).ToString().PadLeft(4,'0') + "_front_chunk" + newMat + "CookieSheet_still_color1_sprite.0000",typeof(Texture)) as Texture;
 						tempMats[newMat].SetTextureOffset("_MainTex", Vector2.zero);
 						tempMats[newMat].SetTextureScale("_MainTex", Vector2.one);
 					}

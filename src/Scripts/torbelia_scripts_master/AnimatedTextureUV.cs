@@ -96,10 +96,10 @@ public class AnimatedTextureUV : MonoBehaviour
 					if ( multipleSpriteSheets )
 					{
 						currentSpriteSheet = index / spriteSheetSize;
-						oldSpriteSuffix = this.renderer.materials[materialIndexNumber].mainTexture.name.Substring(this.renderer.materials[materialIndexNumber].mainTexture.name.LastIndexOf("."[0]));
+						oldSpriteSuffix = this.renderer.materials[materialIndexNumber].mainTexture.name.Substring(this.renderer.materials[materialIndexNumber].mainTexture.name.LastIndexOf('.'));
 						if ( currentSpriteSheet != int.Parse(oldSpriteSuffix.Substring(1)) )
 						{
-							this.renderer.materials[materialIndexNumber].SetTexture("_MainTex",UnityEngine.Resources.Load(this.renderer.materials[materialIndexNumber].mainTexture.name.Replace(oldSpriteSuffix,"." + currentSpriteSheet.ToString().PadLeft(4,"0"[0])),typeof(Texture)) as Texture);
+							this.renderer.materials[materialIndexNumber].SetTexture("_MainTex",UnityEngine.Resources.Load(this.renderer.materials[materialIndexNumber].mainTexture.name.Replace(oldSpriteSuffix,"." + currentSpriteSheet.ToString().PadLeft(4,'0')),typeof(Texture)) as Texture);
 						}
 					}
 				}
@@ -125,7 +125,7 @@ public class AnimatedTextureUV : MonoBehaviour
 			}
 			else
 			{
-				this.renderer.materials[materialIndexNumber].SetTexture("_MainTex",UnityEngine.Resources.Load(this.renderer.materials[materialIndexNumber].mainTexture.name.Replace(this.renderer.materials[materialIndexNumber].mainTexture.name.Substring(this.renderer.materials[materialIndexNumber].mainTexture.name.LastIndexOf("."[0])),".0000"),typeof(Texture)) as Texture);
+				this.renderer.materials[materialIndexNumber].SetTexture("_MainTex",UnityEngine.Resources.Load(this.renderer.materials[materialIndexNumber].mainTexture.name.Replace(this.renderer.materials[materialIndexNumber].mainTexture.name.Substring(this.renderer.materials[materialIndexNumber].mainTexture.name.LastIndexOf('.')),".0000"),typeof(Texture)) as Texture);
 			}
 		}
 	}

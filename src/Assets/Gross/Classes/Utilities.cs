@@ -31,7 +31,7 @@ public class Utilities
 		string oSID;
 		operatingSystemName = SystemInfo.operatingSystem.ToString();
 
-		oSIDString = operatingSystemName.Split(" "[0]);
+		oSIDString = operatingSystemName.Split(' ');
 		oSID = oSIDString[0];
 		
 		return oSID;
@@ -68,7 +68,7 @@ public class Utilities
 	
 	public virtual string StripExtension(string fileNameWithExtension)
 	{
-		string[] fileNameArray = fileNameWithExtension.Split("."[0]);
+		string[] fileNameArray = fileNameWithExtension.Split('.');
 		string fileName = null;
 		fileName = fileNameArray[0];
 		
