@@ -57,23 +57,23 @@ public class Dial : MonoBehaviour
 	{
 		temperature = new Hashtable();
 		
-		temperature["0"] = (float) 0;
-		temperature["200"] = (float) 104.100000f;
-		temperature["225"] = (float) 113.800000f;
-		temperature["250"] = (float) 125;
-		temperature["275"] = (float) 134.900000f;
-		temperature["300"] = (float) 145.800000f;
-		temperature["325"] = (float) 157.400000f;
-		temperature["350"] = (float) 169.100000f;
-		temperature["375"] = (float) 180.700000f;
-		temperature["400"] = (float) 191.900000f;
-		temperature["425"] = (float) 204.400000f;
-		temperature["450"] = (float) 216.900000f;
-		temperature["475"] = (float) 228.600000f;
-		temperature["500"] = (float) 240.700000f;
-		temperature["525"] = (float) 255.300000f;
-		temperature["broilMin"] = (float) 268.200000f;
-		temperature["broilMax"] = (float) 301.400000f;
+		temperature["0"] = 0f;
+		temperature["200"] = 104.1f;
+		temperature["225"] = 113.8f;
+		temperature["250"] = 125f;
+		temperature["275"] = 134.9f;
+		temperature["300"] = 145.8f;
+		temperature["325"] = 157.4f;
+		temperature["350"] = 169.1f;
+		temperature["375"] = 180.7f;
+		temperature["400"] = 191.9f;
+		temperature["425"] = 204.4f;
+		temperature["450"] = 216.9f;
+		temperature["475"] = 228.6f;
+		temperature["500"] = 240.7f;
+		temperature["525"] = 255.3f;
+		temperature["broilMin"] = 268.2f;
+		temperature["broilMax"] = 301.4f;
 	}
 	
 	// Use this for initialization

@@ -52,8 +52,7 @@ public class Eating : MonoBehaviour
         texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         yield return null;
         texture.Apply();
-        Color[] imageArray = new Color[width * height];
-        imageArray = texture.GetPixels();
+        Color[] imageArray = texture.GetPixels();
         var nearTargetColorCount = 0;
         foreach (Color pixel in imageArray)
         {
@@ -88,8 +87,7 @@ public class Eating : MonoBehaviour
     {
         if(canBite)
         {
-            var burstCurrent=default(int);
-            burstCurrent = UnityEngine.Random.Range(0, biteAudioChoices.Length);
+            var burstCurrent = UnityEngine.Random.Range(0, biteAudioChoices.Length);
             Utilities.PlaySound(biteAudioChoices[burstCurrent], "audioSource1_pf", audioVolume);
             GameObject newBite = GameObject.CreatePrimitive(PrimitiveType.Cube);
             newBite.name = "Bite Mark";
@@ -127,7 +125,7 @@ public class Eating : MonoBehaviour
             var touch=Input.touches[0];
             var ray=Camera.main.ScreenPointToRay(touch.position);
             RaycastHit hit=default(RaycastHit);
-            if(touch.phase==TouchPhase.Began&&((Component)this).collider.Raycast(ray,out hit,100))
+            if(touch.phase==TouchPhase.Began&&collider.Raycast(ray,out hit,100))
             {
                 StartCoroutine(OnMouseDown());
             }

@@ -281,12 +281,12 @@ public class Cooking : MonoBehaviour
 			
 			dialScript = (Dial)dial.GetComponent(typeof(Dial));
 			
-			string[]	values = stepTasks[currentStep].Split("_"[0]);
+			string[]	values = stepTasks[currentStep].Split('_');
 			if (values.Length == 2) {
-				if (values[1] as string == "broil") dialScript.SetTargetRange(System.Convert.ToSingle(dialScript.temperature["broilMin"]), System.Convert.ToSingle(dialScript.temperature["broilMax"]));
-				else dialScript.SetTargetValue(System.Convert.ToSingle(dialScript.temperature[values[1] as string]));
+				if (values[1] == "broil") dialScript.SetTargetRange(System.Convert.ToSingle(dialScript.temperature["broilMin"]), System.Convert.ToSingle(dialScript.temperature["broilMax"]));
+				else dialScript.SetTargetValue(System.Convert.ToSingle(dialScript.temperature[values[1]]));
 				}
-			else if (values.Length == 3) dialScript.SetTargetRange(System.Convert.ToSingle(dialScript.temperature[values[1] as string]), System.Convert.ToSingle(dialScript.temperature[values[2] as string]));
+			else if (values.Length == 3) dialScript.SetTargetRange(System.Convert.ToSingle(dialScript.temperature[values[1]]), System.Convert.ToSingle(dialScript.temperature[values[2]]));
 			else Debug.Log("Danger, Danger Will Robinson!");
 			
 			dialScript.screenPointPosition = Camera.main.WorldToScreenPoint(dial.transform.position);
@@ -308,9 +308,9 @@ public class Cooking : MonoBehaviour
 			
 			dialScript = (Dial)dial.GetComponent(typeof(Dial));
 			
-			string[]	values = stepTasks[currentStep].Split("_"[0]);
-			if (values.Length == 2) dialScript.SetTargetValue(360-(4.5f*float.Parse(values[1] as string, System.Globalization.CultureInfo.InvariantCulture)));
-			else if (values.Length == 3) dialScript.SetTargetRange(360-(4.5f*float.Parse(values[1] as string, System.Globalization.CultureInfo.InvariantCulture)), 360-(4.5f*float.Parse(values[2] as string, System.Globalization.CultureInfo.InvariantCulture)));
+			string[]	values = stepTasks[currentStep].Split('_');
+			if (values.Length == 2) dialScript.SetTargetValue(360-(4.5f*float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture)));
+			else if (values.Length == 3) dialScript.SetTargetRange(360-(4.5f*float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture)), 360-(4.5f*float.Parse(values[2], System.Globalization.CultureInfo.InvariantCulture)));
 			else Debug.Log("Danger, Danger Will Robinson!");
 			
 			dialScript.screenPointPosition = Camera.main.WorldToScreenPoint(dial.transform.position);
@@ -519,8 +519,8 @@ public class Cooking : MonoBehaviour
 		AnimatedTextureUV bowl = scripts[0] as AnimatedTextureUV;
 		AnimatedTextureUV pour = scripts[1] as AnimatedTextureUV;
 		if ((scripts[0] as AnimatedTextureUV).materialIndexNumber != 0) {
-			bowl = (AnimatedTextureUV)scripts[1] as AnimatedTextureUV;
-			pour = (AnimatedTextureUV)scripts[0] as AnimatedTextureUV;
+			bowl = scripts[1] as AnimatedTextureUV;
+			pour = scripts[0] as AnimatedTextureUV;
 			}
 		
 		if (stepTasks[currentStep].Equals("separateEggs")) {
@@ -764,8 +764,8 @@ public class Cooking : MonoBehaviour
 				interstitialImage.renderer.materials[1].SetTexture("_MainTex", (Texture)Resources.Load("transparentPixel"));
 				interstitialImage.renderer.materials[2].SetTexture("_MainTex", (Texture)Resources.Load("transparentPixel"));
 
-				((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).totalNumberOfFrames = 16 * int.Parse (targetMeasurementAmount);
-				((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).RecalculateSpriteSheetSize();
+				((AnimatedTextureUV)scripts[0]).totalNumberOfFrames = 16 * int.Parse (targetMeasurementAmount);
+				((AnimatedTextureUV)scripts[0]).RecalculateSpriteSheetSize();
 				}
 			else {
 				interstitialImage.renderer.materials[0].SetTexture("_MainTex", (Texture)(Resources.Load((XMLLoad.GetTier4Value ("xml", 0, "ui", 0, "ingredient", ingredientID, "customAddSpriteSheet", 0) as string))));
@@ -837,39 +837,39 @@ public class Cooking : MonoBehaviour
 				}
 			}
 
-		((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).ResetToStart();
-		((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).SetSprite();
-		((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).totalNumberOfFrames = 1;
-		((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).stopBeforeHowManyLoops = 1;
+		((AnimatedTextureUV)scripts[0]).ResetToStart();
+		((AnimatedTextureUV)scripts[0]).SetSprite();
+		((AnimatedTextureUV)scripts[0]).totalNumberOfFrames = 1;
+		((AnimatedTextureUV)scripts[0]).stopBeforeHowManyLoops = 1;
 		
-		((AnimatedTextureUV)scripts[1] as AnimatedTextureUV).ResetToStart();
-		((AnimatedTextureUV)scripts[1] as AnimatedTextureUV).SetSprite();
-		((AnimatedTextureUV)scripts[1] as AnimatedTextureUV).totalNumberOfFrames = 1;
-		((AnimatedTextureUV)scripts[1] as AnimatedTextureUV).stopBeforeHowManyLoops = 1;
+		((AnimatedTextureUV)scripts[1]).ResetToStart();
+		((AnimatedTextureUV)scripts[1]).SetSprite();
+		((AnimatedTextureUV)scripts[1]).totalNumberOfFrames = 1;
+		((AnimatedTextureUV)scripts[1]).stopBeforeHowManyLoops = 1;
 		
-		((AnimatedTextureUV)scripts[2] as AnimatedTextureUV).ResetToStart();
-		((AnimatedTextureUV)scripts[2] as AnimatedTextureUV).SetSprite();
-		((AnimatedTextureUV)scripts[2] as AnimatedTextureUV).totalNumberOfFrames = 1;
-		((AnimatedTextureUV)scripts[2] as AnimatedTextureUV).stopBeforeHowManyLoops = 1;
+		((AnimatedTextureUV)scripts[2]).ResetToStart();
+		((AnimatedTextureUV)scripts[2]).SetSprite();
+		((AnimatedTextureUV)scripts[2]).totalNumberOfFrames = 1;
+		((AnimatedTextureUV)scripts[2]).stopBeforeHowManyLoops = 1;
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		if (targetIngredient == "eggs") ((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).totalNumberOfFrames = 16 * int.Parse (targetMeasurementAmount);
-		else ((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).totalNumberOfFrames = 8;
-		((AnimatedTextureUV)scripts[1] as AnimatedTextureUV).totalNumberOfFrames = 8;
-		((AnimatedTextureUV)scripts[2] as AnimatedTextureUV).totalNumberOfFrames = 8;
+		if (targetIngredient == "eggs") ((AnimatedTextureUV)scripts[0]).totalNumberOfFrames = 16 * int.Parse (targetMeasurementAmount);
+		else ((AnimatedTextureUV)scripts[0]).totalNumberOfFrames = 8;
+		((AnimatedTextureUV)scripts[1]).totalNumberOfFrames = 8;
+		((AnimatedTextureUV)scripts[2]).totalNumberOfFrames = 8;
 		
-		((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).ResetToStart();
-		((AnimatedTextureUV)scripts[1] as AnimatedTextureUV).ResetToStart();
-		((AnimatedTextureUV)scripts[2] as AnimatedTextureUV).ResetToStart();
+		((AnimatedTextureUV)scripts[0]).ResetToStart();
+		((AnimatedTextureUV)scripts[1]).ResetToStart();
+		((AnimatedTextureUV)scripts[2]).ResetToStart();
 
 		yield return null;
 		
-		((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).ResetToStart();
-		((AnimatedTextureUV)scripts[1] as AnimatedTextureUV).ResetToStart();
-		((AnimatedTextureUV)scripts[2] as AnimatedTextureUV).ResetToStart();
+		((AnimatedTextureUV)scripts[0]).ResetToStart();
+		((AnimatedTextureUV)scripts[1]).ResetToStart();
+		((AnimatedTextureUV)scripts[2]).ResetToStart();
 
-		yield return new WaitForSeconds(((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).totalNumberOfFrames / ((AnimatedTextureUV)scripts[0] as AnimatedTextureUV).framesPerSecond);
+		yield return new WaitForSeconds(((AnimatedTextureUV)scripts[0]).totalNumberOfFrames / ((AnimatedTextureUV)scripts[0]).framesPerSecond);
 		
 		interstitialImage.renderer.materials[1].SetTexture("_MainTex", (Texture)Resources.Load("transparentPixel"));
 		interstitialImage.renderer.materials[2].SetTexture("_MainTex", (Texture)Resources.Load("transparentPixel"));

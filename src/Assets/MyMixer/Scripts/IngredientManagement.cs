@@ -90,11 +90,11 @@ public class IngredientManagement : MonoBehaviour {
 			if (hasChunks){
 				//change all chunk sprites
 				for (int i=0; i<numChunks;i++){
-					ingredientMaterials[(int)(baseChunkID+i)].SetTexture("_MainTex",(Texture)Resources.Load("style"+(baseChunkID+i).ToString().PadLeft(4, '0')+"_front_chunk"+(i+1)+"_still_color1_sprite.0000",typeof(Texture)));
+					ingredientMaterials[baseChunkID+i].SetTexture("_MainTex",(Texture)Resources.Load("style"+(baseChunkID+i).ToString().PadLeft(4, '0')+"_front_chunk"+(i+1)+"_still_color1_sprite.0000",typeof(Texture)));
 					
 					//overwrites any per-frame animations for a generic texture offset
-					renderer.materials[(int)(baseChunkID+i)].SetTextureOffset("_MainTex",Vector2.zero);
-					renderer.materials[(int)(baseChunkID+i)].SetTextureScale("_MainTex",Vector2.one);
+					renderer.materials[baseChunkID+i].SetTextureOffset("_MainTex",Vector2.zero);
+					renderer.materials[baseChunkID+i].SetTextureScale("_MainTex",Vector2.one);
 				}
 			}
 		}//could theoretically have crumbly stuff (e.g. brownsugar), but keep it as powder to make things easier
@@ -121,8 +121,8 @@ public class IngredientManagement : MonoBehaviour {
 					ingredientMaterials[baseChunkID+i].SetTexture("_MainTex",(Texture)Resources.Load("style"+(baseChunkID+i).ToString().PadLeft(4, '0')+"_front_chunk"+(i+1)+"_still_color1_sprite.0000",typeof(Texture)));
 					
 					//overwrites any per-frame animations for a generic texture offset
-					renderer.materials[(int)(baseChunkID+i)].SetTextureOffset("_MainTex",Vector2.zero);
-					renderer.materials[(int)(baseChunkID+i)].SetTextureScale("_MainTex",Vector2.one);
+					renderer.materials[baseChunkID+i].SetTextureOffset("_MainTex",Vector2.zero);
+					renderer.materials[baseChunkID+i].SetTextureScale("_MainTex",Vector2.one);
 				}
 			}
 		}else if (ingredientType.Equals("paste")){
@@ -133,14 +133,14 @@ public class IngredientManagement : MonoBehaviour {
 				int num=int.Parse(((Cooking)GameObject.Find("Controller").GetComponent(typeof(Cooking)))
 				.targetMeasurementAmount);
 				for (int i=0; i<num; i++){
-					ingredientMaterials[(int)(basePasteID+numPastes)].SetTexture("_MainTex",(Texture)Resources.Load((XMLLoad.GetTier4Value("xml",0,"ui",0,"ingredient",ingredientID,"customAddPasteSprite",0) as string)+(i).ToString(),typeof(Texture)));
+					ingredientMaterials[basePasteID+numPastes].SetTexture("_MainTex",(Texture)Resources.Load((XMLLoad.GetTier4Value("xml",0,"ui",0,"ingredient",ingredientID,"customAddPasteSprite",0) as string)+(i).ToString(),typeof(Texture)));
 					
 					newGoopArray.Add(toColor);
 					numPastes++;
 				}
 				
 			}else{
-				ingredientMaterials[(int)(basePasteID+numPastes)].SetTexture("_MainTex",(Texture)Resources.Load((XMLLoad.GetTier4Value("xml",0,"ui",0,"ingredient",ingredientID,"customAddPasteSprite",0) as string),typeof(Texture)));
+				ingredientMaterials[basePasteID+numPastes].SetTexture("_MainTex",(Texture)Resources.Load((XMLLoad.GetTier4Value("xml",0,"ui",0,"ingredient",ingredientID,"customAddPasteSprite",0) as string),typeof(Texture)));
 				
 				newGoopArray.Add(toColor);
 				numPastes++;
@@ -165,18 +165,18 @@ public class IngredientManagement : MonoBehaviour {
 				ingredientMaterials[baseChunkID+numChunks].SetTexture("_MainTex",(Texture)Resources.Load("style"+(baseChunkID+numChunks).ToString().PadLeft(4, '0')+"_front_chunk"+(numChunks+1)+"_still_color1_sprite.0000",typeof(Texture)));
 				
 				//overwrites any per-frame animations for a generic texture offset
-				renderer.materials[(int)(baseChunkID+numChunks)].SetTextureOffset("_MainTex",Vector2.zero);
-				renderer.materials[(int)(baseChunkID+numChunks)].SetTextureScale("_MainTex",Vector2.one);
+				renderer.materials[baseChunkID+numChunks].SetTextureOffset("_MainTex",Vector2.zero);
+				renderer.materials[baseChunkID+numChunks].SetTextureScale("_MainTex",Vector2.one);
 			}else{
 				ingredientMaterials[baseChunkID+numChunks].SetTexture("_MainTex",(Texture)Resources.Load("style"+(baseChunkID+numChunks).ToString().PadLeft(4, '0')+"_front_chunk"+(numChunks+1)+(bowlLevelTable[bowlLevel] as string)+"_cycle_color1_sprite.0000",typeof(Texture)));
 				
 				//set the texture UV so that it goes from 0.5 to 0.75 to only show the chunk part of the sprite. only works for the front bowl
-				renderer.materials[(int)(baseChunkID+numChunks)].SetTextureOffset("_MainTex",new Vector2(0,0.5f));
-				renderer.materials[(int)(baseChunkID+numChunks)].SetTextureScale("_MainTex",new Vector2(0.25f,0.5f));
+				renderer.materials[baseChunkID+numChunks].SetTextureOffset("_MainTex",new Vector2(0,0.5f));
+				renderer.materials[baseChunkID+numChunks].SetTextureScale("_MainTex",new Vector2(0.25f,0.5f));
 			}
 			
 			//tinting ingredient chunks with the color of the object
-			ingredientMaterials[(int)(baseChunkID+numChunks)].SetColor ("_Emission", toColor*Color.grey);
+			ingredientMaterials[baseChunkID+numChunks].SetColor ("_Emission", toColor*Color.grey);
 			
 			numChunks++;
 		}
@@ -197,10 +197,8 @@ public class IngredientManagement : MonoBehaviour {
 	public int numPastes=0;
 	
 	public virtual IEnumerator Stir() {
-		AnimatedTextureUV[] goopTextureAni= new AnimatedTextureUV[0];
-		Component[] allComponents;
-		allComponents = bowlProp.GetComponents(typeof(AnimatedTextureUV));
-		goopTextureAni = new AnimatedTextureUV[allComponents.Length];
+		Component[] allComponents = bowlProp.GetComponents(typeof(AnimatedTextureUV));
+		AnimatedTextureUV[] goopTextureAni = new AnimatedTextureUV[allComponents.Length];
 		for (int i = 0; i < goopTextureAni.Length; i++) {
 		    goopTextureAni[i] = (allComponents[i] as AnimatedTextureUV);
 		}
@@ -215,11 +213,11 @@ public class IngredientManagement : MonoBehaviour {
 		for (int i = 0; i < numChunks; i++) {
 				//overwrites any per-frame animations for a generic texture offset
 				
-				ingredientMaterials[(int)(baseChunkID+i)].SetTexture("_MainTex",(Texture)Resources.Load("style"+(baseChunkID+i).ToString().PadLeft(4, '0')+"_front_chunk"+(i+1)+(bowlLevelTable[bowlLevel] as string)+"_cycle_color1_sprite.0000",typeof(Texture)));
+				ingredientMaterials[baseChunkID+i].SetTexture("_MainTex",(Texture)Resources.Load("style"+(baseChunkID+i).ToString().PadLeft(4, '0')+"_front_chunk"+(i+1)+(bowlLevelTable[bowlLevel] as string)+"_cycle_color1_sprite.0000",typeof(Texture)));
 				
 				//set the texture UV so that it goes from 0.5 to 0.75 to only show the chunk part of the sprite. only works for the front bowl
-				ingredientMaterials[(int)(baseChunkID+i)].SetTextureOffset("_MainTex",new Vector2(0,0.5f));
-				ingredientMaterials[(int)(baseChunkID+i)].SetTextureScale("_MainTex",new Vector2(0.25f,0.5f));
+				ingredientMaterials[baseChunkID+i].SetTextureOffset("_MainTex",new Vector2(0,0.5f));
+				ingredientMaterials[baseChunkID+i].SetTextureScale("_MainTex",new Vector2(0.25f,0.5f));
 
 		}
 
@@ -256,7 +254,7 @@ public class IngredientManagement : MonoBehaviour {
 		ingredientMaterials[granularID].SetTexture("_MainTex",(Texture)Resources.Load("transparentPixel",typeof(Texture)));
 		
 		while(numPastes>0){
-			ingredientMaterials[(int)(basePasteID+numPastes-1)].SetTexture("_MainTex",(Texture)Resources.Load("transparentPixel",typeof(Texture)));
+			ingredientMaterials[basePasteID+numPastes-1].SetTexture("_MainTex",(Texture)Resources.Load("transparentPixel",typeof(Texture)));
 			numPastes--;
 		}
 
@@ -280,10 +278,8 @@ public class IngredientManagement : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator StopStir() {
-		AnimatedTextureUV[] goopTextureAni= new AnimatedTextureUV[0];
-		Component[] allComponents;
-		allComponents = bowlProp.GetComponents(typeof(AnimatedTextureUV));
-		goopTextureAni = new AnimatedTextureUV[allComponents.Length];
+		Component[] allComponents = bowlProp.GetComponents(typeof(AnimatedTextureUV));
+		AnimatedTextureUV[] goopTextureAni = new AnimatedTextureUV[allComponents.Length];
 		for (int i = 0; i < goopTextureAni.Length; i++) {
 		    goopTextureAni[i] = (allComponents[i] as AnimatedTextureUV);
 		}
@@ -338,7 +334,4 @@ public class IngredientManagement : MonoBehaviour {
 		}
 			
 	}
-
-
-	public virtual void Main(){}
 }

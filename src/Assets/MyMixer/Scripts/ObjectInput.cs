@@ -203,6 +203,4 @@ public class ObjectInput : MonoBehaviour {
 	public virtual void  OnCollisionExit (){
 		collisionCount--;
 	}
-
-	public virtual void  Main (){}
 }
