@@ -36,18 +36,15 @@ public class AddMultiple : MonoBehaviour
 	public virtual void SetBounds (float heightModifier)
 	{
 		target = this.renderer.bounds;
-		float y = 20f;
 		Vector3 targetExtents = target.extents;
-		targetExtents.y = y;
+		targetExtents.y = 20f;
 		target.extents = targetExtents;
-		float num = target.min.z;
-		float extents = target.extents.z * heightModifier * 0.5f;
-		Vector3 targetExtents2 = target.extents;
-		targetExtents2.z = extents;
-		target.extents = targetExtents2;
-		float num2 = num + target.extents.z;
+		float minZ = target.min.z;
+		targetExtents = target.extents;
+		targetExtents.z = target.extents.z * heightModifier * 0.5f;
+		target.extents = targetExtents;
 		Vector3 center = target.center;
-		center.z = num2;
+		center.z = minZ + target.extents.z;
 		target.center = center;
 	}
 
@@ -58,25 +55,21 @@ public class AddMultiple : MonoBehaviour
 			if ( GameObject.Find("Added Item" + totalAdded) != null )
 			{
 				GameObject newParent = GameObject.Find("prop");
-				GameObject currentAddedItem = null;
-				currentAddedItem = GameObject.Find("Added Item" + totalAdded);
+				GameObject currentAddedItem = GameObject.Find("Added Item" + totalAdded);
 				Vector3 scaleRatio = Vector3.zero;
 				scaleRatio.x = newParent.transform.localScale.x / currentAddedItem.transform.parent.localScale.x;
 				scaleRatio.z = newParent.transform.localScale.z / currentAddedItem.transform.parent.localScale.z;
 				currentAddedItem.transform.parent = newParent.transform;
-				float num = currentAddedItem.transform.localScale.x * scaleRatio.x;
 				Vector3 localScale = currentAddedItem.transform.localScale;
-				localScale.x = num;
+				localScale.x = currentAddedItem.transform.localScale.x * scaleRatio.x;
 				currentAddedItem.transform.localScale = localScale;
-				float num2 = currentAddedItem.transform.localScale.x * scaleRatio.z / 1.5f;
-				Vector3 localScale2 = currentAddedItem.transform.localScale;
-				localScale2.z = num2;
-				currentAddedItem.transform.localScale = localScale2;
+				localScale = currentAddedItem.transform.localScale;
+				localScale.z = currentAddedItem.transform.localScale.x * scaleRatio.z / 1.5f;
+				currentAddedItem.transform.localScale = localScale;
 				currentAddedItem.transform.eulerAngles = new Vector3(0f, UnityEngine.Random.Range(-7.5f,7.5f), 0f);
 				currentAddedItem.transform.position = UnityEngine.Camera.main.ScreenToWorldPoint(UnityEngine.Input.mousePosition);
-				float y = 0.5f;
 				Vector3 position = currentAddedItem.transform.position;
-				position.y = y;
+				position.y = 0.5f;
 				currentAddedItem.transform.position = position;
 				if (! target.Contains(currentAddedItem.renderer.bounds.min) || ! target.Contains(currentAddedItem.renderer.bounds.max) || totalAdded >= totalToAdd)
 				{
@@ -84,8 +77,7 @@ public class AddMultiple : MonoBehaviour
 				}
 				else
 				{
-					int burstCurrent;
-					burstCurrent = UnityEngine.Random.Range(0,audioChoices.Length);
+					int burstCurrent = UnityEngine.Random.Range(0,audioChoices.Length);
 					Utilities.PlaySound(audioChoices[burstCurrent],"audioSource1_pf",audioVolume);
 					currentAddedItem.transform.parent = GameObject.Find("prop").transform;
 					totalAdded++;
@@ -119,12 +111,10 @@ public class AddMultiple : MonoBehaviour
 				}
 				else
 				{
-					Material[] tempMats = null;
-					tempMats = new Material[1 + GameObject.Find("bowlFront").GetComponent<IngredientManagement>().numChunks];
+					Material[] tempMats = new Material[1 + GameObject.Find("bowlFront").GetComponent<IngredientManagement>().numChunks];
 					tempMats[0] = addedItem.renderer.material;
 					tempMats[0].SetColor("_Emission",GameObject.Find("bowlFront").GetComponent<IngredientManagement>().GetGoopColor());
-					int newMat = 1;
-					for ( ; newMat < tempMats.Length; newMat++ )
+					for ( int newMat = 1; newMat < tempMats.Length; newMat++ )
 					{
 						tempMats[newMat] = GameObject.Find("bowlFront").renderer.materials[newMat + GameObject.Find("bowlFront").GetComponent<IngredientManagement>().baseChunkID - 1];
 						tempMats[newMat].mainTexture = UnityEngine.Resources.Load("style" + (newMat + GameObject.Find("bowlFront").GetComponent<IngredientManagement>().baseChunkID - 1).ToString().PadLeft(4,'0') + "_front_chunk" + newMat + "CookieSheet_still_color1_sprite.0000",typeof(Texture)) as Texture;
@@ -136,18 +126,16 @@ public class AddMultiple : MonoBehaviour
 				addedItem.renderer.material.SetColor("_Color",Color.black);
 				addedItem.renderer.material.SetColor("_SpecColor",Color.black);
 				addedItem.transform.eulerAngles = new Vector3(0f, UnityEngine.Random.Range(-7.5f,7.5f), 0f);
-				float y2 = 0.5f;
-				Vector3 position2 = addedItem.transform.position;
-				position2.y = y2;
-				addedItem.transform.position = position2;
+				Vector3 position = addedItem.transform.position;
+				position.y = 0.5f;
+				addedItem.transform.position = position;
 				if (! target.Contains(addedItem.renderer.bounds.min) || ! target.Contains(addedItem.renderer.bounds.max) || totalAdded >= totalToAdd )
 				{
 					Destroy(addedItem);
 				}
 				else
 				{
-					int burstCurrent;
-					burstCurrent = UnityEngine.Random.Range(0,audioChoices.Length);
+					int burstCurrent = UnityEngine.Random.Range(0,audioChoices.Length);
 					Utilities.PlaySound(audioChoices[burstCurrent],"audioSource1_pf",audioVolume);
 					addedItem.transform.parent = GameObject.Find("prop").transform;
 					totalAdded++;
@@ -155,26 +143,22 @@ public class AddMultiple : MonoBehaviour
 					{
 						yield return new WaitForSeconds (0.5f);
 						GameObject.Find("Controller").GetComponent<Cooking>().StartCoroutine(GameObject.Find("Controller").GetComponent<Cooking>().NextStep());
-						GameObject newParent2 = GameObject.Find("tray");
-						Vector3 displacement2;
-						GameObject currentAddedItem2 = null;
-						Vector3 scaleRatio2 = Vector3.zero;
-						scaleRatio2.x = newParent2.transform.localScale.x / GameObject.Find("Added Item0").transform.parent.localScale.x;
-						scaleRatio2.z = newParent2.transform.localScale.z / GameObject.Find("Added Item0").transform.parent.localScale.z;
+						GameObject newParent = GameObject.Find("tray");
+						Vector3 scaleRatio = Vector3.zero;
+						scaleRatio.x = newParent.transform.localScale.x / GameObject.Find("Added Item0").transform.parent.localScale.x;
+						scaleRatio.z = newParent.transform.localScale.z / GameObject.Find("Added Item0").transform.parent.localScale.z;
 						for ( int i = 0; i < totalAdded; i++ )
 						{
-							currentAddedItem2 = GameObject.Find("Added Item" + i);
-							displacement2 = currentAddedItem2.transform.localPosition;
-							currentAddedItem2.transform.parent = newParent2.transform;
-							currentAddedItem2.transform.localPosition = displacement2;
-							float num3 = currentAddedItem2.transform.localScale.x * scaleRatio2.x;
-							Vector3 localScale3 = currentAddedItem2.transform.localScale;
-							localScale3.x = num3;
-							currentAddedItem2.transform.localScale = localScale3;
-							float num4 = currentAddedItem2.transform.localScale.x * scaleRatio2.z / 2f;
-							Vector3 localScale4 = currentAddedItem2.transform.localScale;
-							localScale4.z = num4;
-							currentAddedItem2.transform.localScale = localScale4;
+							GameObject currentAddedItem = GameObject.Find("Added Item" + i);
+							Vector3 displacement = currentAddedItem.transform.localPosition;
+							currentAddedItem.transform.parent = newParent.transform;
+							currentAddedItem.transform.localPosition = displacement;
+							Vector3 localScale = currentAddedItem.transform.localScale;
+							localScale.x = currentAddedItem.transform.localScale.x * scaleRatio.x;
+							currentAddedItem.transform.localScale = localScale;
+							localScale = currentAddedItem.transform.localScale;
+							localScale.z = currentAddedItem.transform.localScale.x * scaleRatio.z / 2f;
+							currentAddedItem.transform.localScale = localScale;
 						}
 						totalAdded = 0;
 					}

@@ -133,9 +133,9 @@ public class AnimatedTextureUV : MonoBehaviour
 	public virtual void SetSprite ()
 	{
 		Vector2 size = new Vector2(1f / uvAnimationTileX,1f / uvAnimationTileY);
-		int num = index % uvAnimationTileX;
-		int num2 = index / uvAnimationTileX;
-		Vector2 offset = new Vector2(num * size.x,1f - size.y - num2 * size.y);
+		int column = index % uvAnimationTileX;
+		int row = index / uvAnimationTileX;
+		Vector2 offset = new Vector2(column * size.x,1f - size.y - row * size.y);
 		if ( this.renderer.materials.Length > 1 && materialIndexNumber != 0 )
 		{
 			this.renderer.materials[materialIndexNumber].SetTextureOffset("_MainTex",offset);
