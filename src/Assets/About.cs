@@ -60,7 +60,7 @@ public class About : MonoBehaviour {
 		// Create a GUIScaled full screen background image.
 		bgImage = GameObject.Find("Background Image");
 		float defaultUnityAspectRatio = 16.0f / 9.0f;
-		float deviceAspectRatio = (float) Screen.width / (float) Screen.height;
+		float deviceAspectRatio = (float) Screen.width / Screen.height;
 		if (!((defaultUnityAspectRatio / deviceAspectRatio) < 1.0f)) {
 			// Scale it horizontally if its aspect ratio is less than 16x9 (a 4x3 device will be scaled exactly 33.3%).
 			float widthRatio = defaultUnityAspectRatio / deviceAspectRatio;
@@ -69,9 +69,8 @@ public class About : MonoBehaviour {
 			bgImage.transform.localScale = tempVector3;
 		} else {
 			// Attach the image to the left side of the screen.
-			int tempInt = 1;
 			Vector3 tempVector3 = bgImage.transform.localScale;
-			tempVector3.x = tempInt;
+			tempVector3.x = 1;
 			bgImage.transform.localScale = tempVector3;
 			// Scale it vertically if its aspect ratio is greater than 16x9.
 			float heightRatio = bgImage.transform.localScale.y * (deviceAspectRatio / defaultUnityAspectRatio);

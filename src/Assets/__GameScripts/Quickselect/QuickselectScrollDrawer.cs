@@ -122,7 +122,7 @@ public class QuickselectScrollDrawer
 		// Initialize original dimensions
 		float origWidth = 50;
 		float origHeight = 50;
-		Vector2 buttonOrigin = new Vector2 ( (float)0, (Screen.height * 0.187f) );
+		Vector2 buttonOrigin = new Vector2 ( 0, (Screen.height * 0.187f) );
 		
 		// Dynamically scale category buttons in a cascade drop down list
 		int buttonWidth = Utilities.ScaleToHeight(origWidth);
@@ -130,7 +130,7 @@ public class QuickselectScrollDrawer
 		int stepAmount = (int)(buttonHeight * 1f); //Cascades step 1:1,
 		
 		// Begin Button List Group (Includes five hardcoded magic numbers)
-		GUI.BeginGroup (new Rect (buttonOrigin.x, buttonOrigin.y, (float)buttonWidth, buttonHeight * 7.5f));
+		GUI.BeginGroup (new Rect (buttonOrigin.x, buttonOrigin.y, buttonWidth, buttonHeight * 7.5f));
 		
 		int buttonY = 0;
 		
@@ -138,7 +138,7 @@ public class QuickselectScrollDrawer
 		for(int i = 0; i < XMLLoad.GetTier4IDCount(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, "category"); i++)
 		{
 			buttonY = i * stepAmount;
-			if( GUI.Button(new Rect((float)0, buttonY, buttonWidth, buttonHeight),(Texture)Resources.Load((XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, "category", i, "attributes", 0, "iconname", tier6ID) as string), typeof(Texture))) )
+			if( GUI.Button(new Rect(0, buttonY, buttonWidth, buttonHeight),(Texture)Resources.Load((XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, "category", i, "attributes", 0, "iconname", tier6ID) as string), typeof(Texture))) )
 				categoryID = i;
 		}
 		

@@ -59,18 +59,18 @@ public class BrinoVo : MonoBehaviour {
 		
 		// Background scaling
 		if ((1.7777778f / scrRatio) >= 1) {
-			float speed = 1.7777778f / scrRatio;
+			float widthRatio = 1.7777778f / scrRatio;
 			Vector3 myV3 = bgImage.transform.localScale;
-			myV3.x = speed;
+			myV3.x = widthRatio;
 			bgImage.transform.localScale = myV3;
 		} else {
 			float bgScaleX = 1;
 			Vector3 myV3 = bgImage.transform.localScale;
 			myV3.x = bgScaleX;
 			bgImage.transform.localScale = myV3;
-			float speed = bgImage.transform.localScale.y * (scrRatio / 1.7777778f);
+			float heightRatio = bgImage.transform.localScale.y * (scrRatio / 1.7777778f);
 			myV3 = bgImage.transform.localScale;
-			myV3.y = speed;
+			myV3.y = heightRatio;
 			bgImage.transform.localScale = myV3;
 		}
 		
@@ -79,10 +79,10 @@ public class BrinoVo : MonoBehaviour {
 
 		temp = Mathf.RoundToInt(Utilities.OffsetCoordinateByScaledHeight(200));
 		copyrightSize = new Vector2(temp, temp/2);
-		copyrightCoordinates = new Vector2(u.LockedCoordinate((float)275) - (copyrightSize.x/2), Utilities.OffsetCoordinateByScaledHeight(730) - (copyrightSize.y/2));
+		copyrightCoordinates = new Vector2(u.LockedCoordinate(275) - (copyrightSize.x/2), Utilities.OffsetCoordinateByScaledHeight(730) - (copyrightSize.y/2));
 
 		talmefenCopyrightSize = new Vector2(temp, temp/2);
-		talmefenCopyrightCoordinates = new Vector2(u.LockedCoordinate((float)665) - (talmefenCopyrightSize.x/2), Utilities.OffsetCoordinateByScaledHeight(730) - (talmefenCopyrightSize.y/2));
+		talmefenCopyrightCoordinates = new Vector2(u.LockedCoordinate(665) - (talmefenCopyrightSize.x/2), Utilities.OffsetCoordinateByScaledHeight(730) - (talmefenCopyrightSize.y/2));
 
 		temp = Mathf.RoundToInt(Utilities.OffsetCoordinateByScaledHeight(32));
 		backButtonSize = new Vector2(temp * 2, temp);
@@ -90,15 +90,15 @@ public class BrinoVo : MonoBehaviour {
 
 		temp = Mathf.RoundToInt(Utilities.OffsetCoordinateByScaledHeight(600));
 		talmefenTitleSize = new Vector2(temp, temp/2);
-		talmefenTitleCoordinates = new Vector2(u.LockedCoordinate((float)200), Utilities.OffsetCoordinateByScaledHeight(225) - (talmefenTitleSize.y/2));
+		talmefenTitleCoordinates = new Vector2(u.LockedCoordinate(200), Utilities.OffsetCoordinateByScaledHeight(225) - (talmefenTitleSize.y/2));
 
 		temp = Mathf.RoundToInt(Utilities.OffsetCoordinateByScaledHeight(32));
 		talmefenHeaderSize = new Vector2(temp * 16, temp);
-		talmefenHeaderCoordinates = new Vector2(u.LockedCoordinate((float)200), Utilities.OffsetCoordinateByScaledHeight(578) - (talmefenHeaderSize.y/2));
+		talmefenHeaderCoordinates = new Vector2(u.LockedCoordinate(200), Utilities.OffsetCoordinateByScaledHeight(578) - (talmefenHeaderSize.y/2));
 		
 		temp = Mathf.RoundToInt(Utilities.OffsetCoordinateByScaledHeight(800));
 		talmefenWebsiteButtonSize = new Vector2(temp, temp/2);
-		talmefenWebsiteButtonCoordinates = new Vector2(u.LockedCoordinate((float)1100) - (talmefenWebsiteButtonSize.x/2), Utilities.OffsetCoordinateByScaledHeight(390) - (talmefenWebsiteButtonSize.y/2));
+		talmefenWebsiteButtonCoordinates = new Vector2(u.LockedCoordinate(1100) - (talmefenWebsiteButtonSize.x/2), Utilities.OffsetCoordinateByScaledHeight(390) - (talmefenWebsiteButtonSize.y/2));
 		
 		temp = Mathf.RoundToInt(Utilities.OffsetCoordinateByScaledHeight(32));
 		talmefenFacebookButtonSize = new Vector2(temp, temp);

@@ -63,7 +63,7 @@ public class RecipeSelect : MonoBehaviour {
 		buttonWidth = Mathf.RoundToInt(screenWidth * (1 - (borderScreenRatio * 2)) / numVisibleRecipes);
 		
 		temp = Mathf.RoundToInt(Utilities.ScaleToHeightCapped(64, designHeight));
-		labelSize = new Vector2((float)Screen.width, (float)temp);
+		labelSize = new Vector2(Screen.width, temp);
 		labelCoordinates = new Vector2(Utilities.ScaleToHeight(640) - (labelSize.x / 2), Utilities.ScaleToHeight(585) - (labelSize.y /2));
 		
 		labelGUIStyleColor = new Color(1.0f, 1.0f, 1.0f, 0.8f);
@@ -82,11 +82,11 @@ public class RecipeSelect : MonoBehaviour {
 		
 		scrollPosition = GUI.BeginScrollView(
 			new Rect(
-				(float)Mathf.RoundToInt(screenWidth * borderScreenRatio),
-				(float)Mathf.RoundToInt(screenHeight/4), 
-				((float)(buttonWidth * numVisibleRecipes)), 
-				(float)Mathf.RoundToInt(screenHeight * 3/4)),
-			scrollPosition, new Rect(0, 0, buttonWidth * numRecipes, (float)Mathf.RoundToInt(screenHeight * 3/4)));
+				Mathf.RoundToInt(screenWidth * borderScreenRatio),
+				Mathf.RoundToInt(screenHeight/4), 
+				buttonWidth * numVisibleRecipes, 
+				Mathf.RoundToInt(screenHeight * 3/4)),
+			scrollPosition, new Rect(0, 0, buttonWidth * numRecipes, Mathf.RoundToInt(screenHeight * 3/4)));
 		
 		for (int i=0; i<numRecipes; i++){
 			if ( GUI.Button(new Rect(buttonWidth*i, 0, buttonWidth, Mathf.RoundToInt(screenHeight*3/4)),buttonTextures[i])) {

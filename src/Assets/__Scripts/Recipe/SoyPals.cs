@@ -46,36 +46,36 @@ public class SoyPals : MonoBehaviour {
 		
 		// Background scaling
 		if ((1.7777778f / scrRatio) >= 1) {
-			float speed = 1.7777778f / scrRatio;
+			float widthRatio = 1.7777778f / scrRatio;
 			Vector3 myV3 = bgImage.transform.localScale;
-			myV3.x = speed;
+			myV3.x = widthRatio;
 			bgImage.transform.localScale = myV3;
 		} else {
 			float bgScaleX = 1;
 			Vector3 myV3 = bgImage.transform.localScale;
 			myV3.x = bgScaleX;
 			bgImage.transform.localScale = myV3;
-			float speed = bgImage.transform.localScale.y * (scrRatio / 1.7777778f);
+			float heightRatio = bgImage.transform.localScale.y * (scrRatio / 1.7777778f);
 			myV3 = bgImage.transform.localScale;
-			myV3.y = speed;
+			myV3.y = heightRatio;
 			bgImage.transform.localScale = myV3;
 		}
 		
 		audioVolume = 1.0f;
 		uiClickAudio = (AudioClip)Resources.Load("Audio/ui_click", typeof(AudioClip));
 
-		temp = Mathf.RoundToInt((float)Utilities.ScaleToHeight(200));
+		temp = Mathf.RoundToInt(Utilities.ScaleToHeight(200));
 		copyrightSize = new Vector2(temp, temp/2);
-		copyrightCoordinates = new Vector2(u.LockedCoordinate((float)275) - (copyrightSize.x/2), Utilities.ScaleToHeight(730) - (copyrightSize.y/2));
+		copyrightCoordinates = new Vector2(u.LockedCoordinate(275) - (copyrightSize.x/2), Utilities.ScaleToHeight(730) - (copyrightSize.y/2));
 
 		copyrightSize = new Vector2(temp, temp/2);
-		copyrightCoordinates = new Vector2(u.LockedCoordinate((float)665) - (copyrightSize.x/2), Utilities.ScaleToHeight(730) - (copyrightSize.y/2));
+		copyrightCoordinates = new Vector2(u.LockedCoordinate(665) - (copyrightSize.x/2), Utilities.ScaleToHeight(730) - (copyrightSize.y/2));
 
-		temp = Mathf.RoundToInt((float)Utilities.ScaleToHeight(64));
+		temp = Mathf.RoundToInt(Utilities.ScaleToHeight(64));
 		backButtonSize = new Vector2(temp * 2, temp * 2);
 		backButtonCoordinates = new Vector2(backButtonSize.x * -0.05f, Utilities.ScaleToHeight(42) - (backButtonSize.y/2));
 
-		temp = Mathf.RoundToInt((float)Utilities.ScaleToHeight(100));
+		temp = Mathf.RoundToInt(Utilities.ScaleToHeight(100));
 		soyPalsAppButtonSize = new Vector2(temp, temp);
 		soyPalsAppButtonCoordinates = new Vector2(screenW - (soyPalsAppButtonSize.x * 1.2f), (soyPalsAppButtonSize.x * 0.7f) - (soyPalsAppButtonSize.y/2));
 	}
