@@ -75,12 +75,4 @@ namespace UnityScript.Lang
 			return int.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
-
-	public static class UnityRuntimeServices
-	{
-		public static Type GetTypeOf(object value)
-		{
-			return value == null ? null : value.GetType();
-		}
-	}
 }

@@ -21,18 +21,15 @@ public class Utilities
 	public static bool u_popUpVisible = true; 
 	public virtual bool Contains(string string2Check, string pattern2LookFor)
 	{
-		return string2Check.IndexOf(pattern2LookFor) != -1 ? true : false;
+		return string2Check.IndexOf(pattern2LookFor) != -1;
 	}
 	
 	public static string DetermineOperatingSystem()
 	{
-		string operatingSystemName = null;
-		string[] oSIDString = null;
-		string oSID;
-		operatingSystemName = SystemInfo.operatingSystem.ToString();
+		string operatingSystemName = SystemInfo.operatingSystem;
 
-		oSIDString = operatingSystemName.Split(' ');
-		oSID = oSIDString[0];
+		string[] oSIDString = operatingSystemName.Split(' ');
+		string oSID = oSIDString[0];
 		
 		return oSID;
 	}
@@ -57,37 +54,31 @@ public class Utilities
 	
 	public virtual string GetFileNameFromPath(string delimiter, string stringToBeEdited)
 	{
-		string[] fileNameArray = null;
-		
-		fileNameArray = stringToBeEdited.Split(delimiter[0]);
-		Debug.Log("test" + UnityScript.Lang.UnityRuntimeServices.GetTypeOf(fileNameArray));
-		string fileName = null;
-		fileName = fileNameArray[fileNameArray.Length -1];
+		string[] fileNameArray = stringToBeEdited.Split(delimiter[0]);
+		Debug.Log("test" + fileNameArray.GetType());
+		string fileName = fileNameArray[fileNameArray.Length -1];
 		return fileName;
 	}
 	
 	public virtual string StripExtension(string fileNameWithExtension)
 	{
 		string[] fileNameArray = fileNameWithExtension.Split('.');
-		string fileName = null;
-		fileName = fileNameArray[0];
+		string fileName = fileNameArray[0];
 		
 		return fileName;
 	}
 	
 	public virtual float OffsetCoordinateByScaledWidth(float coordinate)
 	{
-	float screenOffset = default(float);
 	float designWidth = 1280f;
-		screenOffset = (float)Screen.width / (float)designWidth * (float)coordinate;
+		float screenOffset = (float)Screen.width / designWidth * coordinate;
 	return screenOffset;
 	}
 	
 	public static float OffsetCoordinateByScaledHeight(float coordinate)
 	{
-	float screenOffset = default(float);
 	float designHeight = 720f;
-	screenOffset = (float)Screen.height / (float)designHeight * (float)coordinate;
+	float screenOffset = (float)Screen.height / designHeight * coordinate;
 	return screenOffset;
 	}
 	
@@ -95,24 +86,24 @@ public class Utilities
 	{
 	 
 	 float designWidth = 1280f;
-	 int  scaledCoordinate = Mathf.FloorToInt((float)Screen.width / (float)designWidth * (float)coordinate);
+	 int  scaledCoordinate = Mathf.FloorToInt((float)Screen.width / designWidth * coordinate);
 	return scaledCoordinate;
 	}
 	
 	public static int ScaleToHeight(float coordinate)
 	{
 	 float designHeight = 720f;
-	 int  scaledCoordinate = Mathf.FloorToInt((float)Screen.height / (float)designHeight * (float)coordinate);
+	 int  scaledCoordinate = Mathf.FloorToInt((float)Screen.height / designHeight * coordinate);
 	return scaledCoordinate;
 	}
 	
 	public static float ScaleToHeightCapped(float coordinate, float designHeight)
 	{
-	 float scaledCoordinate = default(float);
+	 float scaledCoordinate;
  
 	 if(Screen.height<=designHeight)
 	 {
-	 	scaledCoordinate = (float)Screen.height / (float)designHeight * (float)coordinate;
+	 	scaledCoordinate = (float)Screen.height / designHeight * coordinate;
 	 }
 	 else
 	 {
@@ -127,31 +118,29 @@ public class Utilities
 	
 	public virtual float LockedCoordinate(float coordinate)
 	{
-	float offset = default(float);
+	float offset;
 	int screenWidth = Screen.width;
 	 int screenHeight = Screen.height;
 	  Debug.Log("coordinate to convert is " + coordinate);
 	 Debug.Log("screenWidth is " + screenWidth);
 	 float designWidth = 1280f;
 	 float designHeight = 720f;
-	 float scaleFactor = default(float);
-	 float scaledDesignWidth = default(float);
-	 float convertedCoordinate = default(float);
-	 scaleFactor = screenHeight / designHeight;
+	 float convertedCoordinate;
+	 float scaleFactor = screenHeight / designHeight;
 	 Debug.Log("scaleFactor is " + scaleFactor);
-	 scaledDesignWidth = Mathf.RoundToInt(designWidth * scaleFactor);
+	 float scaledDesignWidth = Mathf.RoundToInt(designWidth * scaleFactor);
 	 Debug.Log("scaledDesignWidth is " + scaledDesignWidth);
 	 if (designHeight == screenHeight)
 	 {
 	 	if(designWidth>screenWidth)
 	 	{
 	 		
-	 		offset = ((float)designWidth - (float)screenWidth) / 2;
+	 		offset = (designWidth - screenWidth) / 2;
 	 		convertedCoordinate = coordinate - offset;
 		 }
 		 else
 		 {
-		 	offset = ((float)screenWidth - (float)designWidth) / 2;
+		 	offset = (screenWidth - designWidth) / 2;
 	 		convertedCoordinate = coordinate + offset;
 		 }
 	 }
@@ -159,23 +148,23 @@ public class Utilities
 	 {
 	 	if(scaledDesignWidth>screenWidth)
 	 	{
-	 		offset = ((float)scaledDesignWidth - (float)screenWidth) / 2;
+	 		offset = (scaledDesignWidth - screenWidth) / 2;
 	 		convertedCoordinate = coordinate * scaleFactor - offset;
 		 }
 		 else
 		 {
-		 	offset = ((float)screenWidth - (float)scaledDesignWidth) / 2;
+		 	offset = (screenWidth - scaledDesignWidth) / 2;
 	 		convertedCoordinate = coordinate * scaleFactor + offset;
 		 }
 	 }
 	 else if(scaledDesignWidth>screenWidth)
 	 {
-	 	offset = ((float)scaledDesignWidth - (float)screenWidth) / 2;
+	 	offset = (scaledDesignWidth - screenWidth) / 2;
 	 		convertedCoordinate = coordinate * scaleFactor - offset;
 	 }
 	 else
 	 {
-	 	offset = ((float)screenWidth - (float)scaledDesignWidth) / 2;
+	 	offset = (screenWidth - scaledDesignWidth) / 2;
 	 		convertedCoordinate = coordinate * scaleFactor + offset;
 	 }
 	return convertedCoordinate;
@@ -201,17 +190,14 @@ public class Utilities
 	
 	public virtual Vector3 ConvertGUIPointToWorldPoint(Vector3 coordinateToConvert)
 	{
-		Vector3 scaledCoordinates = default(Vector3);
-		scaledCoordinates = ScaleScreenCoordinates(coordinateToConvert);
-		Vector3 worldPoint = default(Vector3);
-		worldPoint = ConvertGUICoordinatestoWorldSpace(scaledCoordinates);
+		Vector3 scaledCoordinates = ScaleScreenCoordinates(coordinateToConvert);
+		Vector3 worldPoint = ConvertGUICoordinatestoWorldSpace(scaledCoordinates);
 		return worldPoint;
 	}
 	
 	public virtual Vector3 ScaleScreenCoordinates(Vector3 coordinateToScale)
 	{
-	Vector3 scaledCoordinates = default(Vector3);
-	scaledCoordinates = new Vector3(OffsetCoordinateByScaledWidth(coordinateToScale.x), OffsetCoordinateByScaledHeight(coordinateToScale.y), coordinateToScale.z);
+	Vector3 scaledCoordinates = new Vector3(OffsetCoordinateByScaledWidth(coordinateToScale.x), OffsetCoordinateByScaledHeight(coordinateToScale.y), coordinateToScale.z);
 	return scaledCoordinates;
 	}
 	
@@ -219,20 +205,17 @@ public class Utilities
 	{
 	
 	 
-	Vector3 maxScreenCoordinates = default(Vector3);
-	maxScreenCoordinates = new Vector3((float)Screen.width, (float)Screen.height, (float)15);
+	Vector3 maxScreenCoordinates = new Vector3(Screen.width, Screen.height, 15);
 	Debug.Log("maxScreenCoordinates");
 	Debug.Log(maxScreenCoordinates);
-	Vector3 worldPoints = default(Vector3);
-	worldPoints = ConvertGUICoordinatestoWorldSpace(maxScreenCoordinates);
+	Vector3 worldPoints = ConvertGUICoordinatestoWorldSpace(maxScreenCoordinates);
 	return worldPoints;
 	
 	}
 	
 	public static Vector3 ConvertGUICoordinatestoWorldSpace(Vector3 coordinateToConvert)
 	{
-	Vector3 convertedCoordinate = default(Vector3);
-	convertedCoordinate = Camera.main.ScreenToWorldPoint(coordinateToConvert);
+	Vector3 convertedCoordinate = Camera.main.ScreenToWorldPoint(coordinateToConvert);
 	return convertedCoordinate;
 	}
 	
@@ -311,14 +294,11 @@ public class Utilities
 	{
 	
 	
-	string color1 = null;
-		color1 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1", 0) as string;
+	string color1 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1", 0) as string;
 	
-	string color2 = null;
-		color2 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2", 0) as string;
+	string color2 = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2", 0) as string;
 	
-	string primary = null;
-		primary = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary", 0) as string;
+	string primary = XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary", 0) as string;
 	
 	
 	return new UnityScript.Lang.Array(new object[] {color1, color2, primary});
@@ -328,14 +308,11 @@ public class Utilities
 	{
 	
 	
-	string color1 = null;
-		color1 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1", 0) as string;
+	string color1 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color1", 0) as string;
 	
-	string color2 = null;
-		color2 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2", 0) as string;
+	string color2 = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "color2", 0) as string;
 	
-	string primary = null;
-		primary = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary", 0) as string;
+	string primary = XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "primary", 0) as string;
 	
 	
 	return new UnityScript.Lang.Array(new object[] {color1, color2, primary});
@@ -344,8 +321,7 @@ public class Utilities
 	public static Vector2 GetItemUVTile(string tier1Tag, int tier1ID, string tier2Tag, int tier2ID, string tier3Tag, int tier3ID, string tier4Tag, int tier4ID, string tier5Tag, int tier5ID)
 	{
 	
-	Vector2 uvTile = default(Vector2);
-	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0), System.Globalization.CultureInfo.InvariantCulture), float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0), System.Globalization.CultureInfo.InvariantCulture));
+	Vector2 uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0), System.Globalization.CultureInfo.InvariantCulture), float.Parse((string)XMLLoad.GetTier6Value(tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0), System.Globalization.CultureInfo.InvariantCulture));
 	
 	
 	return uvTile;
@@ -355,8 +331,7 @@ public class Utilities
 	public virtual Vector2 GetItemUVTile(System.Collections.Hashtable xmlHashtable, string tier1Tag, int tier1ID, string tier2Tag, int tier2ID, string tier3Tag, int tier3ID, string tier4Tag, int tier4ID, string tier5Tag, int tier5ID)
 	{
 	
-	Vector2 uvTile = default(Vector2);
-	uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0), System.Globalization.CultureInfo.InvariantCulture), float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0), System.Globalization.CultureInfo.InvariantCulture));
+	Vector2 uvTile = new Vector2(float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtilex", 0), System.Globalization.CultureInfo.InvariantCulture), float.Parse((string)XMLLoad.GetTier6Value(xmlHashtable, tier1Tag, tier1ID, tier2Tag, tier2ID, tier3Tag, tier3ID, tier4Tag, tier4ID, tier5Tag, tier5ID, "uvtiley", 0), System.Globalization.CultureInfo.InvariantCulture));
 	
 	
 	return uvTile;
@@ -424,9 +399,8 @@ public class Utilities
 	public virtual string AdjustableFont(string font, int size)
 	{
 	string adjustedFontName= null;
-	int adjustedSizeIndex = default(int);
-	UnityScript.Lang.Array fontSizes = null;
-	fontSizes =  new UnityScript.Lang.Array(12);
+	int adjustedSizeIndex = 0;
+	UnityScript.Lang.Array fontSizes = new UnityScript.Lang.Array(12);
 	fontSizes[0] = 8;
 	fontSizes[1] = 9;
 	fontSizes[2] = 10;
@@ -510,8 +484,7 @@ public class Utilities
 	public static void PlaySound(AudioClip myClip, string prefab, float audioVolume)
 	{
 	
-	string nameOfObjectToPlay = null;
-	nameOfObjectToPlay = prefab + "(Clone)";
+	string nameOfObjectToPlay = prefab + "(Clone)";
 	AudioSource sound = null;
 	
 	if (GameObject.Find (nameOfObjectToPlay) != null) { 
@@ -531,8 +504,7 @@ public class Utilities
 	public static void PlayLoopSound(AudioClip myClip, string prefab, float audioVolume)
 	{
 	
-	string nameOfObjectToPlay = null;
-	nameOfObjectToPlay = prefab + "(Clone)";
+	string nameOfObjectToPlay = prefab + "(Clone)";
 	AudioSource sound = null;
 	
 	if ( GameObject.Find (nameOfObjectToPlay) != null) { 
@@ -553,8 +525,7 @@ public class Utilities
 	public static void StopLoopSound(string prefab)
 	{
 	
-	string nameOfObjectToPlay = null;
-	nameOfObjectToPlay = prefab + "(Clone)";
+	string nameOfObjectToPlay = prefab + "(Clone)";
 	AudioSource sound = null;
 
 	if ( GameObject.Find (nameOfObjectToPlay) != null) { 
@@ -571,8 +542,7 @@ public class Utilities
 	public static void PlayLoopMusic(AudioClip myClip, string prefab, float audioVolume)
 	{
 	
-	string nameOfObjectToPlay = null;
-	nameOfObjectToPlay = prefab + "(Clone)";
+	string nameOfObjectToPlay = prefab + "(Clone)";
 	AudioSource sound = null;
 	AudioSource sound2 = null;
 	
@@ -686,9 +656,7 @@ public class Utilities
 	{
 	if (popUpVisible == true) {
 			
-	Rect rect = default(Rect);
-	int designHeight;
-	designHeight = 720;
+	int designHeight = 720;
 	temp = Mathf.RoundToInt(ScaleToHeightCapped(512,designHeight));
 	popUpSize = new Vector2(temp,temp);
 	popUpCoordinates = new Vector2((LockedCoordinate(1280/2) - (popUpSize.x/ 2)), (ScaleToHeight(360) - (popUpSize.y/2)));
@@ -728,7 +696,7 @@ public class Utilities
 	u_popUpHeader = popUpHeader;
 	u_popUpBody = popUpBody;
 	
-	rect = GUI.Window(windowID, popUpWindowRect, PopUpMediumWindow, (Texture)(Resources.Load(("art_background_popupMedium_tx"), typeof(Texture))), popUpHeaderTextBoxStyle);
+	Rect rect = GUI.Window(windowID, popUpWindowRect, PopUpMediumWindow, (Texture)(Resources.Load(("art_background_popupMedium_tx"), typeof(Texture))), popUpHeaderTextBoxStyle);
 	
 	return rect;
 	}
@@ -766,9 +734,7 @@ public class Utilities
 	{
 	if(popUpVisible == true) {
 			
-	Rect rect = default(Rect);
-	int designHeight;
-	designHeight = 720;
+	int designHeight = 720;
 	temp = Mathf.RoundToInt(ScaleToHeightCapped(512,designHeight));
 	popUpSize = new Vector2(temp,temp);
 	
@@ -817,7 +783,7 @@ public class Utilities
 	u_popUpBody = popUpBody;
 	u_aButtonImageName = aButtonImageName;
 	u_bButtonImageName = bButtonImageName;
-	rect = GUI.Window(windowID, popUpWindowRect, PopUpMediumYesNoWindow, (Texture)(Resources.Load(("art_background_popupMedium_tx"), typeof(Texture))), popUpHeaderTextBoxStyle);
+	Rect rect = GUI.Window(windowID, popUpWindowRect, PopUpMediumYesNoWindow, (Texture)(Resources.Load(("art_background_popupMedium_tx"), typeof(Texture))), popUpHeaderTextBoxStyle);
 	
 	return rect;
 	}
