@@ -1,4 +1,4 @@
-// J19 Sprite animation (AnimatedTextureUV): frames on the material's tiles, loops, stops, pause, reverse, sprite sheets, reset.
+// Sprite animation (AnimatedTextureUV): frames on the material's tiles, loops, stops, pause, reverse, sprite sheets, reset.
 using UnityEngine;
 using Xunit;
 

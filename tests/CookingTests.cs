@@ -5,7 +5,7 @@ using Example;
 using UnityEngine;
 using Xunit;
 
-// J3: the Cooking scene, driven as a player drives it: clicks on the GUI, drags of the dials and props, frames.
+// The Cooking scene, driven as a player drives it: clicks on the GUI, drags of the dials and props, frames.
 public class CookingTests
 {
 	static Cooking cooking { get { return (Cooking)GameObject.Find("Controller").GetComponent(typeof(Cooking)); } }

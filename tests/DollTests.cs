@@ -1,4 +1,4 @@
-// J8 Doll, J9 Aura, J10 draggable item (ObjectInput): through the example's doll scene.
+// The doll, the aura and the draggable item (ObjectInput): through the example's doll scene.
 using Example;
 using UnityEngine;
 using Xunit;

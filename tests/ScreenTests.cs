@@ -1,4 +1,4 @@
-// J2 recipe selection, J4 eating, J5 about, J6 studio page, J7 Soy Pals page: through the example's scenes and commands.
+// Recipe selection, eating, about, the studio page and the Soy Pals page: through the example's scenes and commands.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -53,7 +53,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J2_ShowsOneButtonARecipeAndTheSecondStoresItsIdAndLoadsCooking()
+	public void RecipeSelect_ShowsOneButtonARecipeAndTheSecondStoresItsIdAndLoadsCooking()
 	{
 		Scenes.Start("recipeSelect");
 		Run("frames 2");
@@ -65,7 +65,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J2_AClickOffTheButtonsDoesNothing()
+	public void RecipeSelect_AClickOffTheButtonsDoesNothing()
 	{
 		Scenes.Start("recipeSelect");
 		Run("frames 2");
@@ -73,7 +73,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J4_TenBitesOnTheChosenFoodEndTheMealAndLoadTheSplashScreen()
+	public void Eating_TenBitesOnTheChosenFoodEndTheMealAndLoadTheSplashScreen()
 	{
 		Eating();
 		Assert.Equal("food_broiledSoyCustard_tx", GameObject.Find("Background Image - Food").guiTexture.texture.name);
@@ -91,7 +91,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J4_BitesCountOnlyFromCanBiteToTheTenth()
+	public void Eating_BitesCountOnlyFromCanBiteToTheTenth()
 	{
 		Eating(3);
 		Assert.False(GameObject.Find("Plate").GetComponent<Eating>().canBite);
@@ -102,7 +102,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J5_AboutOpensThePolicyAndTermsAndGoesBack()
+	public void About_AboutOpensThePolicyAndTermsAndGoesBack()
 	{
 		Scenes.Start("about");
 		Run("frames 2");
@@ -113,7 +113,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J6_StudioPageOpensEachAddressAndGoesBack()
+	public void StudioPage_StudioPageOpensEachAddressAndGoesBack()
 	{
 		Scenes.Start("brinoVo");
 		Run("frames 2");
@@ -126,7 +126,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J7_SoyPalsPageShowsTheStoreInTheWebViewAndGoesBack()
+	public void SoyPalsPage_SoyPalsPageShowsTheStoreInTheWebViewAndGoesBack()
 	{
 		Scenes.Start("soyPals");
 		Run("frames 2");

@@ -1,4 +1,4 @@
-// J14 Screenshots: grabbing the screen, PNG and JPEG encodings read back by a standard decoder, saving to the gallery.
+// Screenshots: grabbing the screen, PNG and JPEG encodings read back by a standard decoder, saving to the gallery.
 using System;
 using System.IO;
 using Example;

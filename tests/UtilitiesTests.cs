@@ -1,4 +1,4 @@
-// J11-J13, J15-J18: the calls that the game's scripts make, with what they hand in.
+// The calls that the game's scripts make, with what they hand in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
