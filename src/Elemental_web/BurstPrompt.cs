@@ -38,10 +38,8 @@ public class BurstPrompt : MonoBehaviour
 	{
         uiClickAudio = ((AudioClip)(Resources.Load("Audio/ui_click", typeof(AudioClip))));
         Utilities.PlaySound(uiClickAudio,"audioSource1_pf",audioVolume);
-        GameObject objectParent = null;
-        objectParent = GameObject.Find(transform.parent.name);
-        GameObject objectGrandParent = null;
-        objectGrandParent = GameObject.Find(objectParent.transform.parent.name);
+        GameObject objectParent = GameObject.Find(transform.parent.name);
+        GameObject objectGrandParent = GameObject.Find(objectParent.transform.parent.name);
         objectGrandParent.animation.Play("close");
         yield return new WaitForSeconds(0.5f);
         UnityEngine.Object.Destroy(objectGrandParent);

@@ -90,13 +90,11 @@ public class Doll : MonoBehaviour
 			return;
 		
 		// Load up the cycle cells
-		string[] cycleCels;
-		cycleCels = (XMLLoad.GetTier4Value("xml",0,"char",0,"action",selectedAction,"cycleCels",0) as string).Split(',');
+		string[] cycleCels = (XMLLoad.GetTier4Value("xml",0,"char",0,"action",selectedAction,"cycleCels",0) as string).Split(',');
 		
 		// Load up the durations
 		string duration = XMLLoad.GetTier4Value("xml",0,"char",0,"action",selectedAction,"duration",0) as string;
-		string[] intDurations;
-		intDurations = duration.Split(',');
+		string[] intDurations = duration.Split(',');
 		
 		int[] frameSum = new int[intDurations.Length];
 		int totalFrames = 0;

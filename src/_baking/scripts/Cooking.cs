@@ -123,8 +123,7 @@ public class Cooking : MonoBehaviour
 		burstAudioChoices[7] = (AudioClip)Resources.Load("Audio/burst_yes", typeof(AudioClip));
 
 		if (GameObject.Find("audioSource3_pf(Clone)") != null) {
-			AudioSource myAudio3 = null;
-			myAudio3 = (AudioSource)GameObject.Find("audioSource3_pf(Clone)").GetComponent(typeof(AudioSource));
+			AudioSource myAudio3 = (AudioSource)GameObject.Find("audioSource3_pf(Clone)").GetComponent(typeof(AudioSource));
 			if (myAudio3.volume != musicVolumeOut) StartCoroutine(FadeMusic("audioSource3_pf(Clone)", musicVolumeIn, musicVolumeOut, 0.5f));
 			}
 		
@@ -514,8 +513,7 @@ public class Cooking : MonoBehaviour
 		
 		GameObject pouringInto2 = null;
 		
-		Component[] scripts = null;
-		scripts = mixerFollow.GetComponents(typeof(AnimatedTextureUV));
+		Component[] scripts = mixerFollow.GetComponents(typeof(AnimatedTextureUV));
 		AnimatedTextureUV bowl = scripts[0] as AnimatedTextureUV;
 		AnimatedTextureUV pour = scripts[1] as AnimatedTextureUV;
 		if ((scripts[0] as AnimatedTextureUV).materialIndexNumber != 0) {
@@ -744,8 +742,7 @@ public class Cooking : MonoBehaviour
 	
 	public IEnumerator Interstitial()
 		{
-		Component[] scripts = null;
-		scripts = interstitialImage.GetComponents(typeof(AnimatedTextureUV));
+		Component[] scripts = interstitialImage.GetComponents(typeof(AnimatedTextureUV));
 		
 		interstitialImage.transform.position = new Vector3(0, interstitialImage.transform.position.y, interstitialImage.transform.position.z);
 		
@@ -904,8 +901,7 @@ public class Cooking : MonoBehaviour
 
 	public IEnumerator FeedbackBurst(int ingredientTexture, bool targetIngredientSelected, int measuringDeviceTexture, bool measuringDeviceSelected, float quantity)
 		{
-		int burstCurrent;
-		burstCurrent = UnityEngine.Random.Range(0, burstFeedbackAudio.Length);
+		int burstCurrent = UnityEngine.Random.Range(0, burstFeedbackAudio.Length);
 		
 		string burstTexture = null;
 		
@@ -1008,8 +1004,7 @@ public class Cooking : MonoBehaviour
 				if (targetIngredientSelected) {
 					measuringDeviceScrollView = GUI.BeginScrollView(new Rect (measuringOrigin.x, measuringOrigin.y, measuringScrollX, measuringScrollViewY), measuringDeviceScrollView, new Rect (0, 0, thingHeight, thingScrollHeight));
 					Vector2	measuringDeviceOrigin = Vector2.zero;
-						Texture selfTexture = null;
-						selfTexture = (Texture)Resources.Load("transparentPixel", typeof(Texture));
+						Texture selfTexture = (Texture)Resources.Load("transparentPixel", typeof(Texture));
 						
 						if (!measuringDeviceSelected) {
 							for (int i=0; i<measuringDevices.Length; i++) {

@@ -152,8 +152,7 @@ public class QuickselectScrollDrawer
 	{
 		
 		// Scale the pixel inset to match the device.
-		Vector4 temp = new Vector4 ();
-		temp = Utilities.GetGuiTextureCoordinatesOfScreen ();
+		Vector4 temp = Utilities.GetGuiTextureCoordinatesOfScreen ();
 		
 		try{//Try to scale background button.
 			// scale texture
