@@ -13,8 +13,7 @@ public class XMLLoad {
 	// Tested on hashtable with xml with only one tag of each kind, may not work on those with more tags of the same type
 	public static Hashtable ReadXMLIntoHashTable (string filePath) {
 		XMLParser xmlParser = new XMLParser ();
-		Hashtable hashtable = null;
-		hashtable = xmlParser.Parse (Resources.Load (filePath).ToString ());
+		Hashtable hashtable = xmlParser.Parse (Resources.Load (filePath).ToString ());
 		return hashtable;
 	}
 

@@ -34,7 +34,7 @@ public class Utilities
 		return oSID;
 	}
 	
-	public static System.String oSID;
+	public static string oSID;
 	
 	public virtual string ParseOperatingSystemPath(string oSID, string stringToBeEdited)
 	{
