@@ -125,7 +125,7 @@ public class CookingTests
 		WaitForStep(1);
 		Assert.Equal(0, cooking.currentStep);
 		Assert.True(BurstSound(mark));
-		Drag("dialTop", AtAngle("dialTop", Target("dialTop")));
+		Drag("dialTop", AtAngle("dialTop", Target("dialTop")), AtAngle("dialTop", Target("dialTop") + 4.2f)); // the dial points at the mouse, near the range's edge
 		WaitForStep(1);
 		Assert.Equal(1, cooking.currentStep);
 		Assert.Contains("sound: grillstart on audioSource1_pf(Clone)", Host.log);
@@ -212,6 +212,7 @@ public class CookingTests
 		Drag("spray", new Vector3(600, 300, 0), new Vector3(1000, 300, 0));
 		Color sprayed = GameObject.Find("prop").renderer.materials[2].color;
 		Assert.True(sprayed.a > 0 && sprayed.a < 1);
+		for (int i = 0; i < 10; i++) Drag("spray", new Vector3(i % 2 == 0 ? 100 : 1200, 300, 0)); // taps far apart: no stroke, nothing sprayed
 		WaitForStep(2);
 		Assert.Equal(1, cooking.currentStep);
 		DoStep();

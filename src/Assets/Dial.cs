@@ -173,7 +173,7 @@ public class Dial : MonoBehaviour
 			
 			// Lerp function takes care of applying rotation on each frame
 	    	fromRotation = this.transform.rotation;
-	    	toRotation = Quaternion.Euler(0, fromRotation.y + lookAngle, 0);
+	    	toRotation = Quaternion.Euler(0, lookAngle, 0);
 			
 			if (!removing)
 	    		this.transform.rotation = Quaternion.Lerp(fromRotation, toRotation, Time.deltaTime * lerpSpeed);
@@ -251,6 +251,9 @@ public class Dial : MonoBehaviour
 	// Called when the user's mouse is initially pressed down
 	public void OnMouseDown()
 	{
+		// A new drag starts here, not where the last one ended
+		mousePosition = Vector3.zero;
+		
 		// Animate the spray bottle object, turning the opacity from transparent to opaque
 		// to simulate the spraying action
 		if (spraying && !cookingScript.stepTasks[cookingScript.currentStep].Equals("spread"))
