@@ -98,6 +98,9 @@ public class DollTests
 	public void AnItemDraggedOverTheEatingAreaAndReleasedIsEaten()
 	{
 		Scenes.Start("doll");
+		GameObject counter = GameObject.CreatePrimitive(PrimitiveType.Cube); // another trigger, left on the way in
+		counter.transform.position = new Vector3(-1, 0, 0);
+		counter.collider.isTrigger = true;
 		Commands.Run("frames 1");
 		Commands.Run("mouse Item down 856 360");
 		Commands.Run("mouse Item drag 424 360");

@@ -86,7 +86,8 @@ public class ObjectInput : MonoBehaviour {
 
 	public virtual void  OnTriggerExit ( Collider other  )
 	{
-		isColliding = false;
+		if (other.tag == "eating")
+			isColliding = false;
 	}
 	
 	public virtual void  UpdateSpell (){
