@@ -119,7 +119,7 @@ public class ScreenTests
 		Run("frames 2");
 		Assert.Equal("brinoVo", PlayerPrefs.GetString("Level"));
 		string[] buttons = { "ui_button_talmefen_tx", "ui_button_ghfacebook_tx", "ui_button_ghlinkedin_tx", "ui_button_ghtwitter_tx" };
-		string[] urls = { "http://www.facebook.com/examplestudio", "http://www.facebook.com/examplestudio", "http://www.linkedin.com/company/examplestudio", "http://www.twitter.com/examplestudio" };
+		string[] urls = { "http://www.studio.example", "http://www.facebook.com/examplestudio", "http://www.linkedin.com/company/examplestudio", "http://www.twitter.com/examplestudio" };
 		for (int i = 0; i < buttons.Length; i++)
 			Assert.Equal(new[] { "sound: clothes on audioSource1_pf(Clone)", "open url: " + urls[i] }, Click(buttons[i]));
 		Assert.Equal(new[] { "sound: clothes on audioSource1_pf(Clone)", "level: splashScreen" }, Click("ui_button_backgh_tx"));

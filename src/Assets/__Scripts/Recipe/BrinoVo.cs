@@ -121,7 +121,7 @@ public class BrinoVo : MonoBehaviour {
 		GUI.Button(new Rect((int)talmefenHeaderCoordinates.x, (int)talmefenHeaderCoordinates.y, talmefenHeaderSize.x, talmefenHeaderSize.y),(Texture)Resources.Load("art_header_talmefen_tx", typeof(Texture)));
 
 		if( GUI.Button(new Rect((int)talmefenWebsiteButtonCoordinates.x, (int)talmefenWebsiteButtonCoordinates.y, talmefenWebsiteButtonSize.x, talmefenWebsiteButtonSize.y),(Texture)Resources.Load("ui_button_talmefen_tx", typeof(Texture)))){
-			StartCoroutine(playSoundLoadURL(uiClickAudio, audioVolume, "http://www.facebook.com/examplestudio"));
+			StartCoroutine(playSoundLoadURL(uiClickAudio, audioVolume, "http://www.studio.example"));
 		}
 		if( GUI.Button(new Rect((int)talmefenFacebookButtonCoordinates.x, (int)talmefenFacebookButtonCoordinates.y, talmefenFacebookButtonSize.x, talmefenFacebookButtonSize.y),(Texture)Resources.Load("ui_button_ghfacebook_tx", typeof(Texture)))){
 			Utilities.PlaySound( uiClickAudio , "audioSource1_pf", audioVolume);
