@@ -61,6 +61,7 @@ public class UtilitiesTests
 		drawer.HideUIObjects();
 		Assert.Null(GameObject.Find("Quickselect Launchpad"));
 		Assert.Null(GameObject.Find("Quickselect Launchpad Gleam"));
+		Assert.True(drawer.backgroundPlate.activeInHierarchy); // the prefab they came from stays as it is
 		drawer.ShowUIObjects();
 		Assert.NotNull(GameObject.Find("Quickselect Launchpad"));
 		Assert.NotNull(GameObject.Find("Quickselect Launchpad Gleam"));

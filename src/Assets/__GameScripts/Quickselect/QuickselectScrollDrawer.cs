@@ -95,7 +95,6 @@ public class QuickselectScrollDrawer
 	
 	public virtual void HideUIObjects ()
 	{
-		backgroundPlate.SetActive(false);
 		uiQuickselectPlateBGObject.SetActive(false);
 		gleamyTopLayerObject.SetActive(false);
 
@@ -107,7 +106,6 @@ public class QuickselectScrollDrawer
 	
 	public virtual void ShowUIObjects ()
 	{
-		backgroundPlate.SetActive(true);
 		uiQuickselectPlateBGObject.SetActive(true);
 		gleamyTopLayerObject.SetActive(true);
 
