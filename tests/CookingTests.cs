@@ -238,6 +238,7 @@ public class CookingTests
 		Commands.Run("mouse prop down 640 600");
 		Host.Frames(2);
 		Assert.Null(GameObject.Find("Added Item0"));
+		GameObject.Find("prop").GetComponent<AddMultiple>().addMultipleTexture = null; // a step whose art is missing
 		DoStep();
 		Assert.Equal(step + 1, cooking.currentStep);
 		Assert.Equal(6, Enumerable.Range(0, 6).Count(i => GameObject.Find("Added Item" + i).transform.parent.name == "tray"));

@@ -103,7 +103,7 @@ public class AddMultiple : MonoBehaviour
 					addedItem.renderer.material.mainTexture = addMultipleTexture;
 				}
 				addedItem.renderer.material.shader = Shader.Find("Transparent/VertexLit");
-				if ( addMultipleTexture.name.Equals("props_panNuts_10x15x2inch_tx") )
+				if ( addMultipleTexture != null && addMultipleTexture.name.Equals("props_panNuts_10x15x2inch_tx") )
 				{
 					int ingredientID = XMLLoad.GetTier3ID("xml",0,"ui",0,"ingredient","chopped soy nuts");
 					Color ingredientColor = new Color(float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"red",0) as string, System.Globalization.CultureInfo.InvariantCulture),float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"green",0) as string, System.Globalization.CultureInfo.InvariantCulture),float.Parse(XMLLoad.GetTier5Value("xml",0,"ui",0,"ingredient",ingredientID,"color",0,"blue",0) as string, System.Globalization.CultureInfo.InvariantCulture));
