@@ -83,7 +83,7 @@ public class Utilities_backup
             fileNamesplitarray = (fileNameWithExtension).Split('.');
             
             string tempString = null;
-            tempString = fileNamesplitarray[0];
+            tempString = fileNamesplitarray.Length > 1 ? string.Join(".", fileNamesplitarray, 0, fileNamesplitarray.Length - 1) : fileNamesplitarray[0];
             return tempString;
         }
     #endregion

@@ -226,7 +226,7 @@ public class UtilitiesTests
 		Scenes.Start("splashScreen");
 		Assert.Equal("photo.png", u.ParseOperatingSystemPath(Utilities.DetermineOperatingSystem(), System.IO.Path.Combine("pics", "photo.png")));
 		Assert.Equal("photo.png", u.ParseOperatingSystemPath("Windows", @"C:\pics\photo.png"));
-		Assert.Equal("photo", u.StripExtension("photo.png"));
+		Assert.Equal("my.photo", u.StripExtension("my.photo.png"));
 		Assert.True(u.Contains("ui_yes_tx", "_tx"));
 		Assert.False(u.Contains("ui_yes", "_tx"));
 		Assert.Equal(2, u.GetResourcesCount(new[] { "a_tx.png", "b.png", "c_tx.png" }, "_tx"));

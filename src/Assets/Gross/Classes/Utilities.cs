@@ -63,7 +63,7 @@ public class Utilities
 	public virtual string StripExtension(string fileNameWithExtension)
 	{
 		string[] fileNameArray = fileNameWithExtension.Split('.');
-		string fileName = fileNameArray[0];
+		string fileName = fileNameArray.Length > 1 ? string.Join(".", fileNameArray, 0, fileNameArray.Length - 1) : fileNameArray[0];
 		
 		return fileName;
 	}
