@@ -59,7 +59,7 @@ public class IngredientManagement : MonoBehaviour {
 						Debug.Log((ingredientMaterials[i].mainTexture).name);
 						Debug.Log(bowlLevelTable[bowlLevel] as string);
 						Debug.Log(bowlLevelTable[bowlLevel+1] as string);
-						Debug.Log("trying to use "+(((object)ingredientMaterials[i].mainTexture as string).Replace((bowlLevelTable[bowlLevel] as string),(bowlLevelTable[bowlLevel+1] as string))));
+						Debug.Log("trying to use "+(ingredientMaterials[i].mainTexture.name.Replace((bowlLevelTable[bowlLevel] as string),(bowlLevelTable[bowlLevel+1] as string))));
 					}
 				}
 			}
