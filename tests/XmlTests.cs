@@ -54,6 +54,7 @@ namespace Tests {
 			Assert.Equal("Salt & \"Pepper\"", root.GetValue("xml>0>ui>0>recipe>1>@name"));
 			Assert.Equal("it's", root.GetValue("xml>0>ui>0>recipe>1>@kind"));
 			Assert.Equal("a < b > c 'd' &amp;", root.GetValue("xml>0>ui>0>recipe>1>fullText>0>_text"));
+			Assert.Equal("x > <y> &amp;", new XMLParser().Parse("<a><![CDATA[x > <y> &amp;]]></a>").GetValue("a>0>_text")); // CDATA is kept as it is
 		}
 
 		[Fact]

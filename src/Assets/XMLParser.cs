@@ -26,6 +26,10 @@ public class XMLParser {
 				pos = SkipPast (content, pos, "?>");
 			} else if (string.CompareOrdinal (content, pos, "<!--", 0, 4) == 0) {
 				pos = SkipPast (content, pos, "-->");
+			} else if (string.CompareOrdinal (content, pos, "<![CDATA[", 0, 9) == 0) {
+				int end = SkipPast (content, pos, "]]>");
+				text.Append (content.Substring (pos + 9, end - pos - 12).Replace ("&", "&amp;"));
+				pos = end;
 			} else if (string.CompareOrdinal (content, pos, "<!", 0, 2) == 0) {
 				pos = SkipPast (content, pos, ">");
 			} else if (string.CompareOrdinal (content, pos, "</", 0, 2) == 0) {
