@@ -28,6 +28,7 @@ public class XMLParser {
 				pos = SkipPast (content, pos, "-->");
 			} else if (string.CompareOrdinal (content, pos, "<![CDATA[", 0, 9) == 0) {
 				int end = SkipPast (content, pos, "]]>");
+				// Its '&' escaped, so that Decode at the element's end gives the text back as it is
 				text.Append (content.Substring (pos + 9, end - pos - 12).Replace ("&", "&amp;"));
 				pos = end;
 			} else if (string.CompareOrdinal (content, pos, "<!", 0, 2) == 0) {
